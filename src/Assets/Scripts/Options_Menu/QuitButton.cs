@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class QuitButton : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+		if (!(Global.use.build == EnumBuildTarget.EvvivanStandalone))
+			Destroy(gameObject);
+	}
+	
+	public void OnMouseDown() {
+		Application.Quit();
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ActionCamTarget : MonoBehaviour {
+
+private float startTime;
+
+public ActionCamTarget()
+{
+	this.startTime = 0f;
+}
+
+public void Start()
+{
+				this.startTime = Time.time;
+				ActionCamTarget.Destroy(this, CameraManager.use.actionCamTime);
+}
+
+public void OnCollisionEnter()
+{
+					if ( Time.time - this.startTime < 2f )
+						return;
+					CameraManager.use.ActionCamTargetImpact();
+					ActionCamTarget.Destroy(this);
+}
+
+public void Main()
+{
+}
+
+}

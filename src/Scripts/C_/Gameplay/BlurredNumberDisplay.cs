@@ -1,0 +1,88 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BlurredNumberDisplay : MonoBehaviour {
+
+public string stringFormat;
+public int target;
+private int display;
+public float lerpSpeed;
+public float maxChangePerSecond;
+public float thresholdMediumBlur;
+public float thresholdHeavyBlur;
+[HideInInspector]
+public Color initialColor;
+private GUIText text;
+
+public BlurredNumberDisplay()
+{
+	this.stringFormat = "{0:0,0}";
+	this.target = 1000000;
+	this.lerpSpeed = 1f;
+	this.maxChangePerSecond = 20000;
+	this.thresholdMediumBlur = 40f;
+	this.thresholdHeavyBlur = 900f;
+}
+
+public void Awake()
+{
+    this.text = (GUIText) (object)GetComponent(typeof(GUIText));
+}
+
+public void Start()
+{
+				this.initialColor = this.text.material.color;
+				this.display = this.target;
+}
+
+public void JumpTo( float value )
+{
+				this.target = (int) value;
+				this.display = (int) value;
+				this.text.text = string.Format( this.stringFormat, this.display );
+}
+
+public void FixedUpdate()
+{
+					int oldValue = (int) this.display;
+					float dist = this.target - Mathf.Lerp( this.display, this.target, this.lerpSpeed * Time.deltaTime );
+					float speed = this.maxChangePerSecond * Random.Range( 0.95f, 1.05f );
+					float change = Mathf.Clamp(dist, speed * ((1f) * -1), speed);
+					this.display = (int) (this.display + change);
+					
+					// Snap if we're close enough
+					if ( Mathf.Abs(this.target - this.display) < 2f )
+						this.display = this.target;
+					
+					var changePerSec = ( (float) this.display - (float) oldValue ) / Time.deltaTime;
+					var rawString = string.Format(this.stringFormat, this.display);
+					var tmpString = string.Empty;
+					var myCount = 0;
+					for ( var chIndex = (int) rawString.Length - 1; chIndex >= 0; chIndex += -1 )
+					{
+						if ( (rawString[chIndex] == ",".ToCharArray()[0]) || (rawString[chIndex] == "$".ToCharArray()[0]) )
+							tmpString = tmpString + rawString[chIndex];
+						else
+						{
+							float normalizedChangePerSecond = Mathf.Abs(changePerSec / Mathf.Pow(10f, myCount));
+							if ( normalizedChangePerSecond > this.thresholdHeavyBlur)
+								tmpString = tmpString + System.Convert.ToChar(System.Convert.ToInt32(rawString[chIndex]) + 32);
+							else if ( normalizedChangePerSecond > this.thresholdMediumBlur)
+								tmpString = tmpString + System.Convert.ToChar(System.Convert.ToInt32(rawString[chIndex]) + 16);
+							else
+								tmpString = tmpString + rawString[chIndex];
+
+							myCount = myCount + 1;
+						}
+					}
+					
+					tmpString = Helpers.StringReverse(tmpString);
+
+					this.text.text = tmpString;
+}
+
+public void Main()
+{
+}
+
+}

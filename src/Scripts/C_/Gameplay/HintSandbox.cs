@@ -1,0 +1,86 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+[AddComponentMenu("Gameplay/Hint Popups/Sandbox Hint")]
+public class HintSandbox : MonoBehaviour {
+
+public GUISkin skin;
+private bool isDone;
+private float fade;
+private Rect rect;
+
+public HintSandbox()
+{
+	isDone = false;
+	fade = 0.0f;
+}
+
+public void Start()
+{
+    this.rect = Helpers.RectCentered(250, 180);
+    StartCoroutine(FadeIn());
+}
+
+public void OnGUI()
+{
+    GUI.skin = skin;
+			
+    GUI.color = new Color( 0.2f, 0.2f, 0.2f, 0.5f * fade );
+    GUI.Label( new Rect(  0, 0, Screen.width, Screen.height ), string.Empty, "blackoutbutton" );
+    GUI.color = Color.white;
+			
+    Color color;
+    float fade_ = fade;
+    color = GUI.color;
+    color.a = fade_;
+    GUI.color = color;
+    GUILayout.BeginArea( rect , "Sandbox Mode" , "window");
+    GUILayout.Label( "Play indefinitely in Sandbox Mode!");
+    GUILayout.Label( "Achievements and leaderboards will be disabled.");
+    GUILayout.Label( "Press ESC when you've had your fill.");
+    GUILayout.FlexibleSpace();
+    if ( GUILayout.Button("Begin") )
+        StartCoroutine(FadeOut());
+    GUILayout.EndArea();
+}
+
+public void Update()
+{
+    if ( Input.GetKeyDown("return") )
+        StartCoroutine(FadeOut());
+}
+
+public System.Collections.IEnumerator FadeIn()
+{
+				Time.timeScale = 0.0f;
+				while ( fade < 1.0f ) {
+					if ( isDone )
+						yield break;
+					fade += Global.realDeltaTime / 0.5f;
+					yield return 0;
+				}
+				fade = 1.0f;
+                yield break;
+}
+
+public System.Collections.IEnumerator FadeOut()
+{
+				if ( isDone )
+					yield break;
+				isDone = true;
+				while ( fade > 0.0f ) {
+					fade -= Global.realDeltaTime;
+					yield return 0;
+				}
+				fade = 0.0f;
+				Time.timeScale = 1.0f;
+				UnityEngine.Object.Destroy(((Component)(this)).gameObject);
+                yield break;
+}
+
+public void Main()
+{
+}
+
+}
