@@ -19,7 +19,7 @@ public class Layers
 	
 	//---------
 	
-	static public LayerMask CreateInclusiveMask(int[] layers)
+	static public LayerMask CreateInclusiveMask(params int[] layers)
 	{
 		int mask = 1 << (layers[0] & 0x1f);
 		for(int i = 1; i < layers.Length; ++i)
