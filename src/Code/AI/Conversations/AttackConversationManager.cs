@@ -27,6 +27,7 @@ public class AttackConversationManager : MonoBehaviour {
 	
 	public void Start() {
 		Messenger.use.Listen("gameplay", this);
+		Messenger.use.Listen("building", this);
 		
 		queue = (ConversationQueue) GetComponent(typeof(ConversationQueue));
 	}

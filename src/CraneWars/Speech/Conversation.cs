@@ -1,0 +1,6 @@
+/// A named conversation: its lines in order.
+[System.Serializable]
+public class Conversation {
+	public string name;
+	public SpeechPopup[] dialogue;
+}
