@@ -111,6 +111,7 @@ public class GameSounds : MonoBehaviour {
 	/// </param>
 	public void _AIBeganThrow(MessageAIBeganThrow msg) {
 		sirens = 3;
+		InvokeRepeating("RepeatingSiren", 0, 1);
 	}
 	
 	/// <summary>
