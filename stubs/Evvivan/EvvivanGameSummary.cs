@@ -6,6 +6,7 @@ public class EvvivanGameSummary : MonoBehaviour
 {
 	public static void Show()
 	{
+		ScoreKeeper.instance.SendLevelLog(); // the summary posts the level's score log
 		new GameObject("Game Summary").AddComponent(typeof(EvvivanGameSummary));
 	}
 

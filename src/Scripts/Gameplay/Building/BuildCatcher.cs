@@ -154,6 +154,14 @@ public class BuildCatcher : MonoBehaviour
 		}
 	}
 	
+	// A buildable piece entering the magnetized catcher is brought into place
+	public void OnTriggerEnter(Collider col)
+	{
+		BuildingPiece piece = (BuildingPiece) col.GetComponent(typeof(BuildingPiece));
+		if (piece && piece.isBuildable && isActive && isMagnetized && !isWorking)
+			StartCoroutine(BringInPiece(piece));
+	}
+	
 	// Warn this is being destroyed so it doesn't attach it
 	public void OnDestroyWarning()
 	{
