@@ -304,7 +304,7 @@ public static class Scenes
 		gameplay.hintBudget.rect = Helpers.RectCentered(300, 200);
 		ScoreManager score = Add<ScoreManager>(new GameObject("Score Manager"));
 		score.displayBudget = Display("Budget", V(0.05f, 0.95f, 0), "${0:0,0}");
-		score.displayPoints = Display("Points", V(0.75f, 0.95f, 0), "{0:0,0}");
+		score.displayPoints = Display("Points", V(0.75f, 0.95f, 0), "{0:#,0}");
 		GUIText ticker = Player.Prefab(Obj("Ticker", Vector3.zero, typeof(GUIText))).GetComponent<GUIText>();
 		score.tickerBudget = Add<TickerSpawner>(Obj("Budget Ticker", V(0.05f, 0.9f, 0)));
 		score.tickerPoints = Add<TickerSpawner>(Obj("Points Ticker", V(0.75f, 0.9f, 0)));
@@ -313,7 +313,8 @@ public static class Scenes
 		score.sandboxText.text = "Sandbox Mode";
 		score.sandboxText.enabled = false;
 		Add<TextTicker>(new GameObject("Text Ticker"));
-		Child(cam, "Timer", V(0, 3.5f, 8), typeof(TextMesh), typeof(Timer));
+		GameObject hud = Obj("HUD Camera", V(0, -100, 0), typeof(Camera));
+		Child(hud, "Timer", V(0, 3.5f, 8), typeof(TextMesh), typeof(Timer));
 		Add<RecordManager>(new GameObject("Record Manager"));
 
 		// conversations: every QueuedConversation field plays the conversation of its name, capitalized
@@ -332,8 +333,10 @@ public static class Scenes
 		GameObject bubble = Obj("Speech Bubble", Vector3.zero, typeof(TextMesh), typeof(SpeechBubble));
 		Get<SpeechBubble>(bubble).textMesh = Get<TextMesh>(bubble);
 		Player.Prefab(bubble);
-		Portrait("Union", cam, -4, Get<SpeechBubble>(bubble));
-		Portrait("Scab", cam, 4, Get<SpeechBubble>(bubble));
+		bubble.layer = Layers.GUI;
+		Portrait("Union", hud, -4, Get<SpeechBubble>(bubble));
+		Portrait("Scab", hud, 4, Get<SpeechBubble>(bubble));
+		foreach (Transform t in hud.transform.GetComponentsInChildren(typeof(Transform))) t.gameObject.layer = Layers.GUI;
 
 		// sounds
 		GameObject sounds = Obj("Game Sounds", Vector3.zero, typeof(AudioSource), typeof(SoundPlayer), typeof(GameSounds));
@@ -405,21 +408,21 @@ public static class Scenes
 		return site;
 	}
 
-	// tower, arm swivel at 30 m, pulley running out along the arm, hook hanging from it on a spring
+	// tower, arm swivel at 45 m, pulley running out along the arm, hook hanging from it on a spring
 	static Crane Crane(EnumSide side, Vector3 position)
 	{
 		Crane crane = Add<Crane>(Obj(side + " Crane", position));
-		GameObject tower = Child(crane.gameObject, side + " Tower", V(0, 15, 0));
+		GameObject tower = Child(crane.gameObject, side + " Tower", V(0, 22.5f, 0));
 		tower.layer = Layers.Crane;
-		Box(tower, V(2, 30, 2), Vector3.zero);
+		Box(tower, V(2, 45, 2), Vector3.zero);
 		crane.craneName = side.ToString();
 		crane.side = side;
-		crane.craneArmSwivel = Child(crane.gameObject, side + " Swivel", V(0, 30, 0)).transform;
+		crane.craneArmSwivel = Child(crane.gameObject, side + " Swivel", V(0, 45, 0)).transform;
 		crane.pulley = Child(crane.craneArmSwivel.gameObject, side + " Pulley", V(0, 0, 10)).transform;
 		crane.minArmLength = 4;
 		crane.maxArmLength = 28;
 		crane.terrainLayerMask = 1 << Layers.Terrain;
-		GameObject hook = Child(crane.pulley.gameObject, side + " Hook", V(0, -20, 0), typeof(Spring), typeof(ConfigurableJoint), typeof(CraneHook));
+		GameObject hook = Child(crane.pulley.gameObject, side + " Hook", V(0, -35, 0), typeof(Spring), typeof(ConfigurableJoint), typeof(CraneHook));
 		hook.layer = Layers.CraneHook;
 		Body(hook, 1, 1);
 		Box(hook, V(1.5f, 3, 1.5f), V(0, -1.5f, 0));

@@ -170,11 +170,13 @@ namespace UnityEngine
 			}
 		}
 
+		// one frame, one fixed step of 0.02 s (ENGINE.md "Frame")
 		static void Frame()
 		{
 			frame++;
 			time += 0.02 * Time.timeScale;
 			Input.NextFrame();
+			// Start of the behaviours added since, once live and enabled
 			for (int i = 0; i < starting.Count; i++)
 			{
 				MonoBehaviour b = starting[i];
@@ -195,14 +197,14 @@ namespace UnityEngine
 			ResumeWaiting(false);
 			RunInvokes();
 			Each("LateUpdate");
-			foreach (Camera camera in All<Camera>())
+			foreach (Camera camera in All<Camera>())   // the image effects of each camera
 			{
 				if (!camera.enabled) continue;
 				if (frameImage == null) frameImage = new RenderTexture(Screen.width, Screen.height, 24);
 				Each(camera.go, "OnPreCull");
 				Each(camera.go, "OnRenderImage", frameImage, null);
 			}
-			texts = new List<string>();
+			texts = new List<string>();   // this frame's screen
 			Each("OnGUI");
 			foreach (TextMesh t in All<TextMesh>())
 			{
@@ -215,7 +217,7 @@ namespace UnityEngine
 			}
 			screen = texts;
 			click = null;
-			foreach (ParticleAnimator a in All<ParticleAnimator>())
+			foreach (ParticleAnimator a in All<ParticleAnimator>())   // autodestruct once its emitter stops
 			{
 				ParticleEmitter e = (ParticleEmitter)a.GetComponent(typeof(ParticleEmitter));
 				if (a.autodestruct && (e == null || !e.emit)) Later(a.gameObject, 0);
