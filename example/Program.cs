@@ -103,6 +103,7 @@ public static class Program
 	{
 		if (v == null) return "null";
 		UnityEngine.Object o = v as UnityEngine.Object;
+		if (o is Material) return "material " + Text(((Material)o).color, depth);
 		if (!ReferenceEquals(o, null)) return o ? o.name : "null";
 		if (v is string) return "\"" + ((string)v).Replace("\n", "\\n") + "\"";
 		if (v is DictionaryEntry) return Text(((DictionaryEntry)v).Key, depth) + ": " + Text(((DictionaryEntry)v).Value, depth);

@@ -204,8 +204,8 @@ public static class Scenes
 	public static void Game()
 	{
 		Persistent();
-		GameObject cam = Obj("Main Camera", V(-15, 22, -6), typeof(Camera), typeof(CameraManager), typeof(PostProcessing), typeof(CameraShakeController));
-		Look(cam, V(-15, 0, 28));
+		GameObject cam = Obj("Main Camera", V(-17, 26, -14), typeof(Camera), typeof(CameraManager), typeof(PostProcessing), typeof(CameraShakeController));
+		Look(cam, V(-17, 0, 20));
 		GameObject terrain = Obj("Terrain", V(0, -0.5f, 25));
 		terrain.layer = Layers.Terrain;
 		Box(terrain, V(400, 1, 400), Vector3.zero);
@@ -216,6 +216,7 @@ public static class Scenes
 		BuildingPiece scabPiece = Piece("Scab Piece", shell);
 		ConstructionManager construction = Add<ConstructionManager>(new GameObject("Construction Manager"));
 		GameObject catcher = Obj("Build Catcher", Vector3.zero, typeof(BuildCatcher));
+		Trigger(catcher, V(3.4f, 8, 3.4f), V(0, 4, 0));
 		Particles(Child(catcher, "Catcher Glow", Vector3.zero, typeof(MeshRenderer)));
 		construction.prefabCatcher = Get<BuildCatcher>(Player.Prefab(catcher));
 		GameObject glow = Obj("Finish Glow", Vector3.zero, typeof(MeshRenderer), typeof(FinishGlow));
@@ -241,11 +242,11 @@ public static class Scenes
 		construction.unionSite = Site(EnumSide.Union, unionPiece);
 		construction.scabSite = Site(EnumSide.Scab, scabPiece);
 		Crane union = construction.unionSite.crane, scab = construction.scabSite.crane;
-		MouseTarget mouse = Add<MouseTarget>(Obj("Mouse Target", V(-15, 1, 28)));
+		MouseTarget mouse = Add<MouseTarget>(Obj("Mouse Target", V(-17, 1, 24)));
 		mouse.crane = union;
 		mouse.damped = Child(mouse.gameObject, "Damped Target", Vector3.zero).transform;
 		mouse.trigger = Add<TriggerTrackMask>(Child(mouse.gameObject, "Target Trigger", Vector3.zero));
-		Trigger(mouse.trigger.gameObject, V(6, 10, 6), Vector3.zero);
+		Trigger(mouse.trigger.gameObject, V(6, 80, 6), Vector3.zero);
 		mouse.trigger.mask = 1 << Layers.BuildingParts;
 		mouse.dampedSpeed = 3;
 		mouse.ignoreColliders = new Collider[] { Player.Find("Union Tower").GetComponent<BoxCollider>(), Player.Find("Scab Tower").GetComponent<BoxCollider>() };
@@ -260,7 +261,7 @@ public static class Scenes
 		ai.rangeOfInfluence = 16;
 		ai.calmDistance = 3;
 		ai.hookGuide = Get<CraneHookGuide>(Player.Find("Scab Hook Guide"));
-		ai.locatorThrowStart = Obj("Scab Throw Start", V(28, 12, 12)).transform;
+		ai.locatorThrowStart = Obj("Scab Throw Start", V(32, 12, 12)).transform;
 		ai.attackTargetOffset = Vector3.zero;
 		ai.attackTargetRandomMultiplier = V(3, 0, 3);
 		Add<SpawnBlockCheck>(new GameObject("Spawn Block Check")).spawners =
@@ -277,15 +278,15 @@ public static class Scenes
 		CameraShakeController shake = Get<CameraShakeController>(cam);
 		shake.epicenter = construction.unionSite.transform;
 		shake.radius = 50;
-		CameraCrane craneView = Add<CameraCrane>(View("Crane Camera", V(-15, 22, -6), V(-15, 0, 28), 60));
+		CameraCrane craneView = Add<CameraCrane>(View("Crane Camera", V(-17, 26, -14), V(-17, 0, 20), 60));
 		craneView.stateName = "crane";
 		craneView.windshieldRenderer = Child(craneView.gameObject, "Windshield", V(0, 0, 1), typeof(MeshRenderer)).GetComponent<Renderer>();
-		CameraBlimp blimp = Add<CameraBlimp>(View("Blimp Camera", V(0, 55, -25), V(0, 0, 28), 50));
+		CameraBlimp blimp = Add<CameraBlimp>(View("Blimp Camera", V(0, 60, -25), V(0, 0, 20), 50));
 		blimp.stateName = "blimp";
 		blimp.pointOfInterestLookAtTransform = Child(blimp.gameObject, "Blimp Look", Vector3.zero).transform;
-		Add<CameraRotate>(blimp.gameObject).rotateAround = Obj("City Center", V(0, 0, 28)).transform;
-		Add<CameraAction>(View("Action Camera", V(0, 10, 0), V(-15, 0, 28), 35)).stateName = "action";
-		foreach (Vector3 p in new[] { V(-34, 8, 8), V(-2, 6, 10), V(-30, 12, 48) }) Obj("Action Camera Point", p, typeof(ActionCamPoint));
+		Add<CameraRotate>(blimp.gameObject).rotateAround = Obj("City Center", V(0, 0, 20)).transform;
+		Add<CameraAction>(View("Action Camera", V(0, 10, 0), V(-17, 0, 24), 35)).stateName = "action";
+		foreach (Vector3 p in new[] { V(-35, 8, 0), V(0, 6, 0), V(-30, 12, 40) }) Obj("Action Camera Point", p, typeof(ActionCamPoint));
 		Obj("Skybox Camera", Vector3.zero, typeof(Camera), typeof(SkyboxCam));
 		Add<Director>(new GameObject("Director"));
 		SpotlightManager lights = Add<SpotlightManager>(new GameObject("Spotlights"));
@@ -356,15 +357,15 @@ public static class Scenes
 		Get<AudioSource>(music).volume = 0.6f;
 
 		// the city, things to throw, debug tools
-		foreach (Vector3 p in new[] { V(-40, 6, 34), V(-16, 6, 52), V(16, 6, 52), V(40, 6, 34) })
+		foreach (Vector3 p in new[] { V(-42, 6, 32), V(-17, 6, 40), V(17, 6, 40), V(42, 6, 32) })
 		{
 			GameObject city = Obj("City Building", p, typeof(BackgroundBuilding));
 			Box(city, V(8, 12, 8), Vector3.zero);
 			Get<BackgroundBuilding>(city).floors = Array.ConvertAll(new[] { -4, 0, 4 }, y => Child(city, "City Floor", V(0, y, 0)).transform);
 		}
-		Throwable("Car", "car", V(2, 1.4f, 4), 2).transform.position = V(-5, 0.8f, 8);
-		Throwable("Barrel", "barrel", V(1, 1.2f, 1), 1.5f).transform.position = V(5, 0.7f, 8);
-		GameObject tools = Obj("Debug Tools", V(-15, 6, 20), typeof(DebugPieceSpawner), typeof(DebugThrow));
+		Throwable("Car", "car", V(2, 1.4f, 4), 2).transform.position = V(-3, 0.8f, 4);
+		Throwable("Barrel", "barrel", V(1, 1.2f, 1), 1.5f).transform.position = V(6, 0.7f, 6);
+		GameObject tools = Obj("Debug Tools", V(-17, 6, 20), typeof(DebugPieceSpawner), typeof(DebugThrow));
 		Get<DebugPieceSpawner>(tools).prefabBuildingPiece = unionPiece;
 		Get<DebugThrow>(tools).prefabToThrow = Player.Prefab(Throwable("Crate", "crate", V(1, 1, 1), 1)).rigidbody;
 		Get<DebugThrow>(tools).throwForce = 30;
@@ -382,47 +383,55 @@ public static class Scenes
 		return go;
 	}
 
+	// the crane with its foundations on a ring of 16 m before it (from the outer side inwards) and the supplies close before it:
+	// a piece carried from the nearer supply swings round near the crane and runs out to its foundation without crossing another
 	static SiteHandler Site(EnumSide side, BuildingPiece piece)
 	{
 		float s = side == EnumSide.Union ? -1 : 1;
-		SiteHandler site = Add<SiteHandler>(Obj(side + " Site", V(15 * s, 0, 28)));
+		Vector3 crane = V(17 * s, 0, 12);
+		SiteHandler site = Add<SiteHandler>(Obj(side + " Site", V(17 * s, 0, 24)));
 		site.side = side;
 		for (int i = 0; i < 8; i++)
 		{
-			GameObject f = Child(site.gameObject, side + " Foundation " + (i + 1), V((6 * (i % 4) - 9) * s, 0, i < 4 ? -4 : 4),
+			float angle = (85 - 155f / 7 * i) * s * Mathf.Deg2Rad;
+			GameObject f = Child(site.gameObject, side + " Foundation " + (i + 1), crane + 16 * V((float)Math.Sin(angle), 0, (float)Math.Cos(angle)) - site.transform.position,
 				typeof(Foundation), typeof(SensorFoundation), typeof(HighlightFoundation));
-			Trigger(f, V(4, 8.8f, 4), V(0, 4.6f, 0));
+			Trigger(f, V(3.2f, 3, 3.2f), V(0, 1.6f, 0));
 			Foundation foundation = Get<Foundation>(f);
 			foundation.locatorFirstPiece = Child(f, "First Piece", V(0, 1.2f, 0)).transform;
 			Get<SensorFoundation>(f).foundation = Get<HighlightFoundation>(f).foundation = foundation;
 		}
 		for (int i = 0; i < 2; i++)
 		{
-			SupplySpawner spawner = Add<SupplySpawner>(Child(site.gameObject, side + " Supply " + (i + 1), V(16 * i - 8, 0, -12)));
+			SupplySpawner spawner = Add<SupplySpawner>(Child(site.gameObject, side + " Supply " + (i + 1), V(5 * i - 2.5f, 0, -9)));
 			Trigger(spawner.gameObject, V(4, 3, 4), V(0, 1.7f, 0));
 			spawner.prefabPiece = piece;
 			spawner.spawnPoint = Child(spawner.gameObject, "Spawn Point", V(0, 1.2f, 0)).transform;
 			spawner.maxDistance = 5;
 		}
-		site.crane = Crane(side, V(15 * s, 0, 12));
+		site.crane = Crane(side, crane);
 		return site;
 	}
 
-	// tower, arm swivel at 45 m, pulley running out along the arm, hook hanging from it on a spring
+	// tower, arm swivel at 60 m, pulley running out along the arm, hook hanging from it on a spring
 	static Crane Crane(EnumSide side, Vector3 position)
 	{
 		Crane crane = Add<Crane>(Obj(side + " Crane", position));
-		GameObject tower = Child(crane.gameObject, side + " Tower", V(0, 22.5f, 0));
+		GameObject tower = Child(crane.gameObject, side + " Tower", V(0, 30, 0));
 		tower.layer = Layers.Crane;
-		Box(tower, V(2, 45, 2), Vector3.zero);
+		Box(tower, V(2, 60, 2), Vector3.zero);
 		crane.craneName = side.ToString();
 		crane.side = side;
-		crane.craneArmSwivel = Child(crane.gameObject, side + " Swivel", V(0, 45, 0)).transform;
+		crane.craneArmSwivel = Child(crane.gameObject, side + " Swivel", V(0, 60, 0)).transform;
 		crane.pulley = Child(crane.craneArmSwivel.gameObject, side + " Pulley", V(0, 0, 10)).transform;
 		crane.minArmLength = 4;
 		crane.maxArmLength = 28;
+		crane.yawMaxSpeed = 50;
+		crane.yawMaxAcceleration = 40;
+		crane.pulleyMaxSpeed = 4;
+		crane.pulleyMaxAcceleration = 4;
 		crane.terrainLayerMask = 1 << Layers.Terrain;
-		GameObject hook = Child(crane.pulley.gameObject, side + " Hook", V(0, -35, 0), typeof(Spring), typeof(ConfigurableJoint), typeof(CraneHook));
+		GameObject hook = Child(crane.pulley.gameObject, side + " Hook", V(0, -50, 0), typeof(Spring), typeof(ConfigurableJoint), typeof(CraneHook));
 		hook.layer = Layers.CraneHook;
 		Body(hook, 1, 1);
 		Box(hook, V(1.5f, 3, 1.5f), V(0, -1.5f, 0));
@@ -437,19 +446,19 @@ public static class Scenes
 		return crane;
 	}
 
-	// a floor: box on BuildingParts, a tall sensor above it, the next floor's place, fireworks launcher below
+	// a floor: box on BuildingParts, a sensor on top of it, the next floor's place, fireworks launcher below
 	static BuildingPiece Piece(string name, Rigidbody shell)
 	{
 		GameObject go = Obj(name, Vector3.zero, typeof(MeshRenderer), typeof(BuildingPiece), typeof(Property), typeof(Pickupable),
 			typeof(Breakable), typeof(BuildingVisuals), typeof(CollisionSounds));
 		go.layer = Layers.BuildingParts;
-		Body(go, 0.5f, 1).angularDrag = 1;
+		Body(go, 0.4f, 1).angularDrag = 1;
 		Box(go, V(3, 2, 3), Vector3.zero);
 		BuildingPiece piece = Get<BuildingPiece>(go);
 		piece.isBuildable = true;
 		piece.locatorNextPiece = Child(go, "Next Piece", V(0, 2, 0)).transform;
 		GameObject sensor = Child(go, "Sensor", Vector3.zero, typeof(SensorBuildingPiece), typeof(HighlightBuilding));
-		Trigger(sensor, V(2.6f, 10, 2.6f), V(0, 6, 0));
+		Trigger(sensor, V(2.6f, 2, 2.6f), V(0, 2, 0));
 		piece.sensor = Get<SensorBuildingPiece>(sensor);
 		piece.sensor.buildingPiece = Get<HighlightBuilding>(sensor).piece = piece;
 		Get<Pickupable>(go).type = "piece";
@@ -513,7 +522,7 @@ public static class Scenes
 	static GameObject Throwable(string name, string type, Vector3 size, float damage)
 	{
 		GameObject go = Obj(name, Vector3.zero, typeof(Property), typeof(Pickupable), typeof(CollisionSounds), typeof(DamageMagnifier), typeof(AudioSource));
-		Body(go, 0.5f, 1);
+		Body(go, 0.4f, 1);
 		Box(go, size, Vector3.zero);
 		Get<Pickupable>(go).type = type;
 		Get<Pickupable>(go).aiWillThrow = true;
