@@ -5,7 +5,8 @@ using UnityEngine;
 
 // The four scenes as Unity's scene files hold them: objects, components, inspector values and prefabs.
 // Art and sounds are blank placeholders: renderers with empty materials, AudioClips with only a name and a length.
-// Metres; the union site lies at x < 0, the scab site at x > 0, both at z 24..32; cameras look along +z.
+// Metres; the union site lies at x < 0, the scab site mirrored at x > 0: a crane at z 12 with its foundations on a ring
+// before it; the cameras look along +z.
 public static class Scenes
 {
 	public static EnumBuildTarget build = EnumBuildTarget.EvvivanWeb;
@@ -91,11 +92,6 @@ public static class Scenes
 		return go;
 	}
 
-	public static void Look(GameObject go, Vector3 at)
-	{
-		go.transform.LookAt(at);
-	}
-
 	// a menu entry: a 3D text with a collider that grows under the cursor
 	static GameObject Item(string name, Vector3 position, Transform cameraTarget, params Type[] components)
 	{
@@ -123,6 +119,7 @@ public static class Scenes
 		Add<EvvivanAchievements>(new GameObject("EvvivanAchievements"));
 		Add<RecordKeeper>(new GameObject("RecordKeeper"));
 		ScoreKeeper keeper = Add<ScoreKeeper>(new GameObject("ScoreKeeper"));
+		keeper.debug = debug;
 		keeper.combos = Array.ConvertAll(new[] { "stack", "finishbuilding", "throw", "newbuilding", "attack" }, type => new ScoreCombo { type = type });
 		keeper.bonuses = new[] {
 			Bonus("unionwin", "Union Victory", "More floors standing than the scabs", 50000),
@@ -205,7 +202,7 @@ public static class Scenes
 	{
 		Persistent();
 		GameObject cam = Obj("Main Camera", V(-17, 26, -14), typeof(Camera), typeof(CameraManager), typeof(PostProcessing), typeof(CameraShakeController));
-		Look(cam, V(-17, 0, 20));
+		cam.transform.LookAt(V(-17, 0, 20));
 		GameObject terrain = Obj("Terrain", V(0, -0.5f, 25));
 		terrain.layer = Layers.Terrain;
 		Box(terrain, V(400, 1, 400), Vector3.zero);
@@ -252,6 +249,8 @@ public static class Scenes
 		mouse.ignoreColliders = new Collider[] { Player.Find("Union Tower").GetComponent<BoxCollider>(), Player.Find("Scab Tower").GetComponent<BoxCollider>() };
 		Add<PlayerTowerCrane>(union.gameObject).pointer = mouse.damped;
 		union.hook.gameObject.AddComponent(typeof(CraneHookPlayer));
+		union.hook.speedDown = 0.15f;
+		union.debugWatch = debug;
 		CraneMovement motor = Add<CraneMovement>(union.gameObject);
 		motor.crane = union;
 		motor.audioSource = Add<AudioSource>(union.gameObject);
@@ -261,7 +260,7 @@ public static class Scenes
 		ai.rangeOfInfluence = 16;
 		ai.calmDistance = 3;
 		ai.hookGuide = Get<CraneHookGuide>(Player.Find("Scab Hook Guide"));
-		ai.locatorThrowStart = Obj("Scab Throw Start", V(32, 12, 12)).transform;
+		ai.locatorThrowStart = Obj("Scab Throw Start", V(17, 12, -2)).transform;
 		ai.attackTargetOffset = Vector3.zero;
 		ai.attackTargetRandomMultiplier = V(3, 0, 3);
 		Add<SpawnBlockCheck>(new GameObject("Spawn Block Check")).spawners =
@@ -333,8 +332,8 @@ public static class Scenes
 		}
 		GameObject bubble = Obj("Speech Bubble", Vector3.zero, typeof(TextMesh), typeof(SpeechBubble));
 		Get<SpeechBubble>(bubble).textMesh = Get<TextMesh>(bubble);
-		Player.Prefab(bubble);
 		bubble.layer = Layers.GUI;
+		Player.Prefab(bubble);
 		Portrait("Union", hud, -4, Get<SpeechBubble>(bubble));
 		Portrait("Scab", hud, 4, Get<SpeechBubble>(bubble));
 		foreach (Transform t in hud.transform.GetComponentsInChildren(typeof(Transform))) t.gameObject.layer = Layers.GUI;
@@ -347,7 +346,7 @@ public static class Scenes
 			+ " floorScab1 floorScab2 floorScab3 floorScab4 floorScab5 floorScab6 breakLevelOne breakLevelTwo breakLevelThree guitarChord carImpact impact"
 			+ " chimes fireworks endHorn unionNeutral unionHappy unionAngry unionShocked scabNeutral scabHappy scabAngry scabShocked").Split(' '),
 			name => new SoundEvent { name = name, clips = new[] { new AudioClip(name, name == "endHorn" ? 1.5f : 0.5f) },
-				simultaneousLimit = name.EndsWith("mpact") ? 3 : 1, minimumOverlap = name.EndsWith("mpact") ? 0.2f : 0 });
+				simultaneousLimit = name.ToLower().EndsWith("impact") ? 3 : 1, minimumOverlap = name.ToLower().EndsWith("impact") ? 0.2f : 0 });
 		GameSounds game = Get<GameSounds>(sounds);
 		game.player = player;
 		game.unionEmotionSoundPairs = Emotions("union");
@@ -377,13 +376,13 @@ public static class Scenes
 	static GameObject View(string name, Vector3 position, Vector3 lookAt, float fieldOfView)
 	{
 		GameObject go = Obj(name, position, typeof(Camera));
-		Look(go, lookAt);
+		go.transform.LookAt(lookAt);
 		Get<Camera>(go).fieldOfView = fieldOfView;
 		Get<Camera>(go).enabled = false;
 		return go;
 	}
 
-	// the crane with its foundations on a ring of 16 m before it (from the outer side inwards) and the supplies close before it:
+	// the crane with its foundations on a ring of 17 m before it (from the outer side inwards) and the supplies close before it:
 	// a piece carried from the nearer supply swings round near the crane and runs out to its foundation without crossing another
 	static SiteHandler Site(EnumSide side, BuildingPiece piece)
 	{
@@ -393,8 +392,8 @@ public static class Scenes
 		site.side = side;
 		for (int i = 0; i < 8; i++)
 		{
-			float angle = (85 - 155f / 7 * i) * s * Mathf.Deg2Rad;
-			GameObject f = Child(site.gameObject, side + " Foundation " + (i + 1), crane + 16 * V((float)Math.Sin(angle), 0, (float)Math.Cos(angle)) - site.transform.position,
+			float angle = (85 - 20 * i) * s * Mathf.Deg2Rad;
+			GameObject f = Child(site.gameObject, side + " Foundation " + (i + 1), crane + 17 * V((float)Math.Sin(angle), 0, (float)Math.Cos(angle)) - site.transform.position,
 				typeof(Foundation), typeof(SensorFoundation), typeof(HighlightFoundation));
 			Trigger(f, V(3.2f, 3, 3.2f), V(0, 1.6f, 0));
 			Foundation foundation = Get<Foundation>(f);
@@ -413,16 +412,16 @@ public static class Scenes
 		return site;
 	}
 
-	// tower, arm swivel at 60 m, pulley running out along the arm, hook hanging from it on a spring
+	// tower, arm swivel at 28 m, pulley running out along the arm, hook hanging from it on a spring
 	static Crane Crane(EnumSide side, Vector3 position)
 	{
 		Crane crane = Add<Crane>(Obj(side + " Crane", position));
-		GameObject tower = Child(crane.gameObject, side + " Tower", V(0, 30, 0));
+		GameObject tower = Child(crane.gameObject, side + " Tower", V(0, 14, 0));
 		tower.layer = Layers.Crane;
-		Box(tower, V(2, 60, 2), Vector3.zero);
+		Box(tower, V(2, 28, 2), Vector3.zero);
 		crane.craneName = side.ToString();
 		crane.side = side;
-		crane.craneArmSwivel = Child(crane.gameObject, side + " Swivel", V(0, 60, 0)).transform;
+		crane.craneArmSwivel = Child(crane.gameObject, side + " Swivel", V(0, 28, 0)).transform;
 		crane.pulley = Child(crane.craneArmSwivel.gameObject, side + " Pulley", V(0, 0, 10)).transform;
 		crane.minArmLength = 4;
 		crane.maxArmLength = 28;
@@ -431,7 +430,7 @@ public static class Scenes
 		crane.pulleyMaxSpeed = 4;
 		crane.pulleyMaxAcceleration = 4;
 		crane.terrainLayerMask = 1 << Layers.Terrain;
-		GameObject hook = Child(crane.pulley.gameObject, side + " Hook", V(0, -50, 0), typeof(Spring), typeof(ConfigurableJoint), typeof(CraneHook));
+		GameObject hook = Child(crane.pulley.gameObject, side + " Hook", V(0, -18, 0), typeof(Spring), typeof(ConfigurableJoint), typeof(CraneHook));
 		hook.layer = Layers.CraneHook;
 		Body(hook, 1, 1);
 		Box(hook, V(1.5f, 3, 1.5f), V(0, -1.5f, 0));
@@ -458,7 +457,7 @@ public static class Scenes
 		piece.isBuildable = true;
 		piece.locatorNextPiece = Child(go, "Next Piece", V(0, 2, 0)).transform;
 		GameObject sensor = Child(go, "Sensor", Vector3.zero, typeof(SensorBuildingPiece), typeof(HighlightBuilding));
-		Trigger(sensor, V(2.6f, 2, 2.6f), V(0, 2, 0));
+		Trigger(sensor, V(2.6f, 1.9f, 2.6f), V(0, 2.05f, 0));
 		piece.sensor = Get<SensorBuildingPiece>(sensor);
 		piece.sensor.buildingPiece = Get<HighlightBuilding>(sensor).piece = piece;
 		Get<Pickupable>(go).type = "piece";

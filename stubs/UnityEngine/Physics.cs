@@ -380,7 +380,11 @@ namespace UnityEngine
 			List<Rigidbody> bodies = new List<Rigidbody>();
 			foreach (Rigidbody body in Player.All<Rigidbody>())
 			{
-				if (body.isKinematic) continue;
+				if (body.isKinematic)
+				{
+					body.velocity = body.angularVelocity = Vector3.zero; // a kinematic body does not keep moving
+					continue;
+				}
 				body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
 				body.angularVelocity *= Mathf.Clamp01(1 - body.angularDrag * dt);
 				bodies.Add(body);
