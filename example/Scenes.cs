@@ -317,6 +317,13 @@ public static class Scenes
 		Child(hud, "Timer", V(0, 3.5f, 8), typeof(TextMesh), typeof(Timer));
 		Add<RecordManager>(new GameObject("Record Manager"));
 
+		// the portraits before the conversations: a portrait shows its line before the queue looks again
+		GameObject bubble = Obj("Speech Bubble", Vector3.zero, typeof(TextMesh), typeof(SpeechBubble));
+		Get<SpeechBubble>(bubble).textMesh = Get<TextMesh>(bubble);
+		bubble.layer = Layers.GUI;
+		Player.Prefab(bubble);
+		Portrait("Union", hud, -4, Get<SpeechBubble>(bubble));
+		Portrait("Scab", hud, 4, Get<SpeechBubble>(bubble));
 		// conversations: every QueuedConversation field plays the conversation of its name, capitalized
 		GameObject talk = Obj("Conversations", Vector3.zero, typeof(ConversationQueue), typeof(CraneWarsSpeechEventManager),
 			typeof(BuildConversationManager), typeof(BreakConversationManager), typeof(AttackConversationManager), typeof(GameFlowConversationManager));
@@ -330,12 +337,6 @@ public static class Scenes
 					f.SetValue(manager, new QueuedConversation(char.ToUpper(f.Name[0]) + f.Name.Substring(1), f.Name.StartsWith("first") ? 200 : 100, 10));
 			}
 		}
-		GameObject bubble = Obj("Speech Bubble", Vector3.zero, typeof(TextMesh), typeof(SpeechBubble));
-		Get<SpeechBubble>(bubble).textMesh = Get<TextMesh>(bubble);
-		bubble.layer = Layers.GUI;
-		Player.Prefab(bubble);
-		Portrait("Union", hud, -4, Get<SpeechBubble>(bubble));
-		Portrait("Scab", hud, 4, Get<SpeechBubble>(bubble));
 		foreach (Transform t in hud.transform.GetComponentsInChildren(typeof(Transform))) t.gameObject.layer = Layers.GUI;
 
 		// sounds

@@ -308,6 +308,18 @@ public class PlayTests
 		Assert.Equal(-1, At(seen, "Timber!"));
 	}
 
+	[Fact]
+	public void OneLineConversationIsNotCutOffByTheNext()
+	{
+		Game();
+		Player.Wait(1.1f);
+		ConversationQueue.use.Enqueue(new QueuedConversation("TipBuildingUnion", 300, 30));
+		ConversationQueue.use.Enqueue(new QueuedConversation("StackUnion", 200, 30));
+		List<string> seen = Seen(4);
+		Assert.True(At(seen, "Timber!") >= 0);
+		Assert.Equal(-1, At(seen, "Going up!"));
+	}
+
 	[Theory]
 	[InlineData("No conversation for dialogue at line 1", "Union\tHi\tHappy\t0")]
 	[InlineData("Invalid number of parameters(3) on line 2", "Hello\nUnion\tHi\tHappy")]
