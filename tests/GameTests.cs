@@ -384,6 +384,23 @@ public class GameTests
 	}
 
 	[Fact]
+	public void CatcherBringsInOnePieceAtATime()
+	{
+		Game();
+		Building b = Ground(Supply(2));
+		BuildingPiece first = Supply(1);
+		first.isBuildable = true;
+		first.transform.position = b.topFloor.locatorNextPiece.position + Vector3.up * 2;
+		Player.Frames(20);
+		Player.Key("b", true); Player.Frames(1); Player.Key("b", false);
+		BuildingPiece second = (UnityEngine.Object.FindObjectsOfType(typeof(BuildingPiece)) as BuildingPiece[]).Last();
+		second.transform.position = first.locatorNextPiece.position + Vector3.up * 2;
+		Player.Wait(3);
+		Assert.Equal(2, b.floors.Count);
+		Assert.Null(second.catcher);
+	}
+
+	[Fact]
 	public void SupplyWaitsForItsPieceAndIsBlockedByClutter()
 	{
 		Game();

@@ -158,7 +158,8 @@ public class BuildCatcher : MonoBehaviour
 	public void OnTriggerEnter(Collider col)
 	{
 		BuildingPiece piece = (BuildingPiece) col.GetComponent(typeof(BuildingPiece));
-		if (piece && piece.isBuildable && isActive && isMagnetized && !isWorking)
+		bool bringing = currentFloor && currentFloor.rigidbody.isKinematic; // the last piece is still on its way
+		if (piece && piece.isBuildable && isActive && isMagnetized && !isWorking && !bringing)
 			StartCoroutine(BringInPiece(piece));
 	}
 	
