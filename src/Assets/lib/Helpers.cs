@@ -98,7 +98,8 @@ public static class Helpers
 				lineLength++;
 			}
 			result += word;
-			lineLength += word.Length;
+			int lastBreak = word.LastIndexOf('\n'); // a line break of the text's own starts a new line
+			lineLength = lastBreak < 0 ? lineLength + word.Length : word.Length - lastBreak - 1;
 		}
 		return result;
 	}
