@@ -43,18 +43,6 @@ public class GameTests
 		return Player.Find(name).GetComponent<T>();
 	}
 
-	static void Point(Vector3 at)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(at);
-		Player.Mouse(p.x, p.y);
-	}
-
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 50 && !done(); i++) Player.Frames(1);
-		return done();
-	}
-
 	// the piece waiting at that union supply
 	static BuildingPiece Supply(int n)
 	{
@@ -66,9 +54,9 @@ public class GameTests
 	static CraneHook PickUp(Component thing)
 	{
 		CraneHook hook = Get<CraneHook>("Union Hook");
-		Point(thing.transform.position);
+		Play.Point(thing.transform.position);
 		Player.Button(0, true);
-		Until(() => hook.pickup && hook.pickup.gameObject == thing.gameObject, 6);
+		Play.Until(() => hook.pickup && hook.pickup.gameObject == thing.gameObject, 6);
 		return hook;
 	}
 
@@ -77,8 +65,8 @@ public class GameTests
 	{
 		CraneHook hook = PickUp(piece);
 		Foundation f = Get<Foundation>("Union Foundation 5");
-		Point(f.transform.position);
-		Until(() => !hook.pickup, 12);
+		Play.Point(f.transform.position);
+		Play.Until(() => !hook.pickup, 12);
 		Player.Button(0, false);
 		Player.Wait(3);
 		return f.building;
@@ -111,7 +99,7 @@ public class GameTests
 		Play.Scene("Game");
 		List<Message> got = Listen();
 		Crane crane = Get<Crane>("Union Crane");
-		Point(new Vector3(-30, 0, 30));
+		Play.Point(new Vector3(-30, 0, 30));
 		Player.Wait(3);
 		Assert.Single(got.OfType<MessageNewGame>());
 		Assert.True(Gameplay.use.isIntro);
@@ -161,7 +149,7 @@ public class GameTests
 		Player.Frames(2);
 		Assert.Null(hook.pickup);
 		Assert.False(piece.pickup.IsConnected());
-		Point(new Vector3(17, 0, 0));
+		Play.Point(new Vector3(17, 0, 0));
 		Player.Wait(8);
 		Assert.Equal(crane.maxArmLength, crane.pulley.localPosition.z, 2);
 	}
@@ -286,10 +274,10 @@ public class GameTests
 		union.transform.position = Spot + Vector3.forward * 10;
 		Rigidbody car = Get<Rigidbody>("Car");
 		PickUp(car);
-		Point(new Vector3(-32.6f, 0, 27.6f));
+		Play.Point(new Vector3(-32.6f, 0, 27.6f));
 		Player.Wait(4);
-		Point(new Vector3(-1.4f, 0, 27.6f));
-		Until(() => car.velocity.x > 12, 4);
+		Play.Point(new Vector3(-1.4f, 0, 27.6f));
+		Play.Until(() => car.velocity.x > 12, 4);
 		Player.Button(0, false);
 		Player.Frames(2);
 		Assert.True(Player.Find("Attack Score Tracker"));

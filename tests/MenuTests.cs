@@ -5,8 +5,7 @@ public class MenuTests
 {
 	static void Point(string name)
 	{
-		Vector3 p = Camera.main.WorldToScreenPoint(Player.Find(name).transform.position);
-		Player.Mouse(p.x, p.y);
+		Play.Point(Player.Find(name).transform.position);
 	}
 
 	// a click on a 3D menu item, as the host's point/down/up

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,5 +27,19 @@ static class Play
 	public static bool Shown(string text)
 	{
 		return Player.screen.Exists(line => line.Contains(text));
+	}
+
+	// the cursor onto a point of the world, as the host's `point`
+	public static void Point(Vector3 at)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(at);
+		Player.Mouse(p.x, p.y);
+	}
+
+	// frames until done, at most that long
+	public static bool Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 50 && !done(); i++) Player.Frames(1);
+		return done();
 	}
 }

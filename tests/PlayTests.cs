@@ -17,12 +17,6 @@ public class PlayTests
 		Player.Load("Game");
 	}
 
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds / 0.02f && !done(); i++) Player.Frames(1);
-		return done();
-	}
-
 	// every text shown over that time, in the order it first showed
 	static List<string> Seen(float seconds)
 	{
@@ -83,7 +77,7 @@ public class PlayTests
 	public void ScabCraneStacksAPieceOnItsSite()
 	{
 		Game();
-		Assert.True(Until(() => ConstructionManager.use.scabSite.CountBuildings() > 0, 15));
+		Assert.True(Play.Until(() => ConstructionManager.use.scabSite.CountBuildings() > 0, 15));
 	}
 
 	[Fact]
@@ -104,8 +98,8 @@ public class PlayTests
 		Player.Find("Timer").GetComponent<Timer>().gameLength = 5;
 		Player.Wait(1.5f);
 		Assert.True(Play.Shown("0:03"));
-		Assert.True(Until(() => Player.Find("Timer").transform.localScale.x > 1.1f, 2));
-		Assert.True(Until(() => Time.timeScale == 0, 4));
+		Assert.True(Play.Until(() => Player.Find("Timer").transform.localScale.x > 1.1f, 2));
+		Assert.True(Play.Until(() => Time.timeScale == 0, 4));
 		Player.Wait(2);
 		Assert.True(Play.Logged("sound endHorn"));
 		Assert.True(Play.Shown("Score: 40000"));   // the empty-scab bonus
@@ -184,7 +178,7 @@ public class PlayTests
 		Throw("Car", new Vector3(-20, -8, 0), true);
 		Assert.True(Play.Logged("sound hookDetatch") && Play.Logged("sound carFlying"));
 		Assert.False(Play.Logged("sound carHornShort"));
-		Assert.True(Until(() => Play.Logged("sound carHornShort"), 3));
+		Assert.True(Play.Until(() => Play.Logged("sound carHornShort"), 3));
 	}
 
 	// --- the rules they rest on ---
@@ -234,7 +228,7 @@ public class PlayTests
 			Player.Find("Car").transform.position = Union.hook.transform.position + Vector3.down * 4;
 			Player.Find("Car").rigidbody.velocity = toCity;
 		}
-		Assert.True(Until(() => Player.Find("City Rubble(Clone)"), 2));
+		Assert.True(Play.Until(() => Player.Find("City Rubble(Clone)"), 2));
 		Player.Frames(2);
 		Assert.Equal(cost, (float)(ScoreManager.use.receipts["City Lawsuit"] ?? 0f));
 		Assert.Equal(hooked, Play.Shown("-$225k Collateral Damage"));
@@ -249,7 +243,7 @@ public class PlayTests
 		ScoreManager.use.endMoneyWarning = 20000;
 		Player.Frames(2);
 		Assert.True(Play.Logged("sound lowMoney"));
-		Assert.True(Until(() => Time.timeScale < 0.9f && Time.timeScale > 0, 4));
+		Assert.True(Play.Until(() => Time.timeScale < 0.9f && Time.timeScale > 0, 4));
 		List<string> seen = Seen(8);
 		Assert.True(At(seen, "The budget's running") >= 0);
 		Assert.Equal(0, Time.timeScale);
@@ -276,14 +270,14 @@ public class PlayTests
 		Game();
 		Player.Frames(1);
 		new MessageAttackFinished(EnumSide.Union, 0, destroyed);
-		Assert.True(Until(() => View == "action" || ConstructionManager.use.scabSite.CountBuildings() > 0, 20));
+		Assert.True(Play.Until(() => View == "action" || ConstructionManager.use.scabSite.CountBuildings() > 0, 20));
 		Assert.Equal(attacks, View == "action");
 		if (!attacks) return;
 		int money = ScoreManager.use.money;
 		Player.Wait(2.1f);
 		Assert.Equal(money, ScoreManager.use.money);
 		Assert.Equal(3, Count("sound siren"));
-		Assert.True(Until(() => View == "crane", 3));
+		Assert.True(Play.Until(() => View == "crane", 3));
 		Player.Wait(0.1f);
 		Assert.True(ScoreManager.use.money < money);
 	}
@@ -351,7 +345,7 @@ public class PlayTests
 	{
 		Game();
 		Assert.Equal(HighlightState.Idle, HighlightManager.use.state);
-		Assert.True(Until(() => HighlightManager.use.state == HighlightState.CanPickup, 0.1f));
+		Assert.True(Play.Until(() => HighlightManager.use.state == HighlightState.CanPickup, 0.1f));
 		Hook("Car");
 		Assert.Equal(HighlightState.CanThrow, HighlightManager.use.state);
 		Player.Button(0, false);

@@ -38,20 +38,9 @@ public class ToolTests
 		Player.Button(button, false);
 	}
 
-	static void Point(Vector3 position)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(position);
-		Player.Mouse(p.x, p.y);
-	}
-
 	static int Count(string text)
 	{
 		return Player.log.FindAll(line => line.Contains(text)).Count;
-	}
-
-	static GameObject Find(string name)
-	{
-		return Player.Find(name);
 	}
 
 	// --- the jobs ---
@@ -73,10 +62,10 @@ public class ToolTests
 	{
 		Play.Scene("MainMenu", EnumBuildTarget.EvvivanStandalone);
 		Player.Frames(2);
-		Point(Find("Play").transform.position);
+		Play.Point(Player.Find("Play").transform.position);
 		Press(0);
 		Player.Wait(3);
-		Point(Find("Play Sandbox").transform.position);
+		Play.Point(Player.Find("Play Sandbox").transform.position);
 		Press(0);
 		Player.Frames(4);
 		Player.Click("Begin");
@@ -103,10 +92,10 @@ public class ToolTests
 	{
 		Play.Scene("Game");
 		Player.Frames(1);
-		Vector3 target = Find("Union Site").transform.position;
+		Vector3 target = Player.Find("Union Site").transform.position;
 		foreach (string name in new[] { "Key Light", "Fill Light" })
 		{
-			Transform light = Find(name).transform;
+			Transform light = Player.Find(name).transform;
 			Assert.True(Vector3.Angle(light.forward, target - light.position) < 0.1f, name);
 		}
 	}
@@ -120,14 +109,14 @@ public class ToolTests
 		Press("b");
 		BuildingPiece[] pieces = Object.FindObjectsOfType(typeof(BuildingPiece)) as BuildingPiece[];
 		Assert.Equal(before + 1, pieces.Length);
-		Assert.Contains(pieces, p => p.isBuildable && Vector3.Distance(p.transform.position, Find("Debug Tools").transform.position) < 0.5f);
+		Assert.Contains(pieces, p => p.isBuildable && Vector3.Distance(p.transform.position, Player.Find("Debug Tools").transform.position) < 0.5f);
 	}
 
 	[Fact]
 	public void PinObjectsHoldsTogether()
 	{
 		Play.Scene("Game");
-		GameObject car = Find("Car"), barrel = Find("Barrel");
+		GameObject car = Player.Find("Car"), barrel = Player.Find("Barrel");
 		LorvezaHelper.PinObjects(car, barrel);
 		Vector3 offset = car.transform.position - barrel.transform.position;
 		barrel.rigidbody.velocity = new Vector3(0, 0, 5);
@@ -217,8 +206,8 @@ public class ToolTests
 		else Play.Scene("Game");
 		Player.Frames(2);
 		foreach (BuildingPiece piece in Object.FindObjectsOfType(typeof(BuildingPiece)) as BuildingPiece[]) piece.transform.position += new Vector3(0, 0, -30);
-		Find("Car").transform.position = Find("Union Supply 1").transform.position + new Vector3(0, 1.2f, 0);
-		Find("Barrel").transform.position = Find("Union Supply 2").transform.position + new Vector3(0, 1.2f, 0);
+		Player.Find("Car").transform.position = Player.Find("Union Supply 1").transform.position + new Vector3(0, 1.2f, 0);
+		Player.Find("Barrel").transform.position = Player.Find("Union Supply 2").transform.position + new Vector3(0, 1.2f, 0);
 		Player.Wait(10);
 		Assert.Equal(!sandbox, EvvivanAchievements.instance.earned.Contains(153));
 	}
@@ -247,7 +236,7 @@ public class ToolTests
 	public void DepthPassForSoftParticlesOrDebugDepth(bool debugDepth, bool softParticles, bool depth)
 	{
 		Play.Scene("Game");
-		PostProcessing post = Find("Main Camera").GetComponent<PostProcessing>();
+		PostProcessing post = Player.Find("Main Camera").GetComponent<PostProcessing>();
 		post.debugDepth = debugDepth;
 		post.softParticlesOptions.enabled = softParticles;
 		Player.Frames(1);
@@ -259,11 +248,11 @@ public class ToolTests
 	{
 		Play.Scene("Game");
 		Player.Frames(1);
-		Vector3 target = Find("City Building").transform.position;
-		Point(target);
+		Vector3 target = Player.Find("City Building").transform.position;
+		Play.Point(target);
 		Press(1);
 		Player.Frames(1);
-		Rigidbody crate = Find("Crate(Clone)").rigidbody;
+		Rigidbody crate = Player.Find("Crate(Clone)").rigidbody;
 		Assert.True(Vector3.Angle(crate.velocity, target - crate.transform.position) < 3);
 		Assert.True(crate.velocity.magnitude > 25);
 	}
@@ -275,8 +264,8 @@ public class ToolTests
 	public void KeysOrbitTheBlimpCamera(string keys, int turn)
 	{
 		Play.Scene("Game");
-		Transform blimp = Find("Blimp Camera").transform;
-		Vector3 center = Find("City Center").transform.position;
+		Transform blimp = Player.Find("Blimp Camera").transform;
+		Vector3 center = Player.Find("City Center").transform.position;
 		Vector3 before = blimp.position - center;
 		foreach (string key in keys.Split(' ')) Player.Key(key, true);
 		Player.Wait(3);
@@ -295,13 +284,13 @@ public class ToolTests
 		ScoreKeeper.instance.debug = true;
 		Player.Frames(2);
 		// a union piece touched by the hook, then set on a foundation: a building
-		Transform piece = Find("Union Piece(Clone)").transform;
+		Transform piece = Player.Find("Union Piece(Clone)").transform;
 		Player.Button(0, true);
-		piece.position = Find("Union Hook").transform.position + new Vector3(0, -3.9f, 0);
+		piece.position = Player.Find("Union Hook").transform.position + new Vector3(0, -3.9f, 0);
 		Player.Frames(2);
 		Player.Button(0, false);
 		Player.Frames(2);
-		piece.position = Find("Union Foundation 1").transform.position + new Vector3(0, 1.2f, 0);
+		piece.position = Player.Find("Union Foundation 1").transform.position + new Vector3(0, 1.2f, 0);
 		Player.Frames(2);
 		Assert.Equal(debug, Play.Shown("Building: 1 floors"));
 		Assert.Equal(debug, Play.Shown("HelloSequence"));
@@ -312,7 +301,7 @@ public class ToolTests
 	public void Create2dLockAndPinObjectsFree()
 	{
 		Play.Scene("Game");
-		GameObject car = Find("Car");
+		GameObject car = Player.Find("Car");
 		Vector3 start = car.transform.position;
 		LorvezaHelper.Create2dLock(car);
 		car.rigidbody.velocity = new Vector3(3, 0, 3);
@@ -324,8 +313,8 @@ public class ToolTests
 		Assert.True(Vector3.Angle(Vector3.up, car.transform.up) > 5);
 
 		Play.Scene("Game");
-		car = Find("Car");
-		GameObject barrel = Find("Barrel");
+		car = Player.Find("Car");
+		GameObject barrel = Player.Find("Barrel");
 		LorvezaHelper.PinObjectsFree(car, barrel);
 		Vector3 offset = car.transform.position - barrel.transform.position;
 		barrel.rigidbody.velocity = new Vector3(0, 0, 5);
