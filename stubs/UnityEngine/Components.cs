@@ -85,11 +85,6 @@ namespace UnityEngine
 			if (!Send(methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
 		// to this object and every child below it
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{

@@ -21,9 +21,6 @@ public class QualityManager : MonoBehaviour {
 	}
 
 	public void Start() {
-		if (instance != this)
-			return;
-
 		QualitySetting best = null;
 		foreach (QualitySetting s in qualitySettings) {
 			s.testResults = RunTests(s);
