@@ -246,7 +246,7 @@ public static class Scenes
 		Trigger(mouse.trigger.gameObject, V(6, 80, 6), Vector3.zero);
 		mouse.trigger.mask = 1 << Layers.BuildingParts;
 		mouse.dampedSpeed = 3;
-		mouse.ignoreColliders = new Collider[] { Player.Find("Union Tower").GetComponent<BoxCollider>(), Player.Find("Scab Tower").GetComponent<BoxCollider>() };
+		mouse.ignoreColliders = new Collider[] { Player.Find("Union Tower").GetComponent<BoxCollider>(), Player.Find("Scab Tower").GetComponent<BoxCollider>(), union.hook.GetComponent<BoxCollider>() };
 		Add<PlayerTowerCrane>(union.gameObject).pointer = mouse.damped;
 		union.hook.gameObject.AddComponent(typeof(CraneHookPlayer));
 		union.hook.speedDown = 0.15f;
@@ -303,7 +303,7 @@ public static class Scenes
 		gameplay.hintBudget.skin = new GUISkin();
 		gameplay.hintBudget.rect = Helpers.RectCentered(300, 200);
 		ScoreManager score = Add<ScoreManager>(new GameObject("Score Manager"));
-		score.displayBudget = Display("Budget", V(0.05f, 0.95f, 0), "${0:0,0}");
+		score.displayBudget = Display("Budget", V(0.05f, 0.95f, 0), "${0:#,0}");
 		score.displayPoints = Display("Points", V(0.75f, 0.95f, 0), "{0:#,0}");
 		GUIText ticker = Player.Prefab(Obj("Ticker", Vector3.zero, typeof(GUIText))).GetComponent<GUIText>();
 		score.tickerBudget = Add<TickerSpawner>(Obj("Budget Ticker", V(0.05f, 0.9f, 0)));

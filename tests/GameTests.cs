@@ -138,17 +138,20 @@ public class GameTests
 	public void PlayerCranePicksUpAndDrops()
 	{
 		Game();
-		BuildingPiece piece = Supply(1);
+		Pickupable barrel = Get<Pickupable>("Barrel");
 		Crane crane = Get<Crane>("Union Crane");
-		CraneHook hook = PickUp(piece);
-		Assert.Equal(piece.pickup, hook.pickup);
-		Assert.True(Vector3.Angle(crane.craneArmSwivel.forward, Vector3.forward) > 10);
+		Play.Point(Player.Find("Car").transform.position);   // the hook comes from the car, lowering between the camera and the barrel
+		Player.Wait(6);
+		CraneHook hook = PickUp(barrel);
+		Assert.Equal(barrel, hook.pickup);
+		Vector3 toBarrel = barrel.transform.position - crane.craneArmSwivel.position;
+		Assert.True(Vector3.Angle(crane.craneArmSwivel.forward, new Vector3(toBarrel.x, 0, toBarrel.z)) < 10);
 		Player.Wait(1);
-		Assert.True(piece.transform.position.y > 2);
+		Assert.True(barrel.transform.position.y > 1.5f);   // lifted (it stands at 0.7)
 		Player.Button(0, false);
 		Player.Frames(2);
 		Assert.Null(hook.pickup);
-		Assert.False(piece.pickup.IsConnected());
+		Assert.False(barrel.IsConnected());
 		Play.Point(new Vector3(17, 0, 0));
 		Player.Wait(8);
 		Assert.Equal(crane.maxArmLength, crane.pulley.localPosition.z, 2);
