@@ -247,7 +247,7 @@ public class PlayTests
 		List<string> seen = Seen(8);
 		Assert.True(At(seen, "The budget's running") >= 0);
 		Assert.Equal(0, Time.timeScale);
-		Assert.True(Play.Shown("$0"));
+		Assert.Contains("$0", Player.screen);
 		Assert.Equal(1, Count("sound endHorn"));
 		Assert.Equal(1, Count("log: form player_game_log"));
 	}

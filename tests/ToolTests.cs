@@ -73,6 +73,8 @@ public class ToolTests
 		Assert.True(Play.Shown("Sandbox Mode"));
 		Assert.DoesNotContain(Player.screen, text => text.StartsWith("$"));
 		Assert.Equal(5000000, ScoreManager.use.money);
+		Player.Wait(10);
+		Assert.True(Play.Shown("5:00"));   // the timer stays: only ESC ends a sandbox game
 	}
 
 	[Fact]

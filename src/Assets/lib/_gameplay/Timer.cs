@@ -20,6 +20,7 @@ public class Timer : MonoBehaviour
 		timeRemaining = gameLength;
 		textMesh.text = Helpers.FormatTime(timeRemaining);
 		Begin();
+		if(Global.use.isSandbox) Pause();
 	}
 
 	public void Begin()
