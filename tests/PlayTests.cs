@@ -88,7 +88,7 @@ public class PlayTests
 		Assert.Equal(10000f, (float)ScoreManager.use.receipts["Wages"], 0);
 		Assert.InRange((float)ScoreManager.use.receipts["Crane"], 600, 1400);
 		Assert.InRange(ScoreManager.use.money, 4988400, 4989400);
-		Assert.True(Play.Shown("$4,98"));
+		Assert.True(Play.Until(() => Play.Shown("$4,98"), 2));   // the display rolls after the budget
 	}
 
 	[Fact]
@@ -195,8 +195,8 @@ public class PlayTests
 		Assert.Equal(1000, k.ScoreEvent("stack", "d", 1049).points);   // timed out
 		Assert.Equal(1000, k.ScoreEvent("what", "e", 1049).points);
 		Assert.True(Play.Logged("warning: Tried to score an unknown combo type: 'what'"));
-		k.Bonus("unionwin");
-		k.Bonus("nothing");
+		Assert.Equal(50000, k.Bonus("unionwin").points);
+		Assert.Null(k.Bonus("nothing"));
 		Assert.True(Play.Logged("warning: No bonus found: nothing"));
 		Assert.Equal(5550 + 50000, k.scoresLevel.total);
 	}

@@ -2,5 +2,5 @@
 [System.Serializable]
 public class Conversation {
 	public string name;
-	public SpeechPopup[] dialogue;
+	public SpeechPopup[] dialogue = new SpeechPopup[0];
 }

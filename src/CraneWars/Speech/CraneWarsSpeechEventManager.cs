@@ -30,9 +30,10 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 		if (conversationFile) {
 			Conversation curConversation = null;
 			string[] conversations = conversationFile.text.Split("\n"[0]);
-			int lineNumber = 1;
+			int lineNumber = 0;
 			
 			foreach (string lineString in conversations) {
+				lineNumber += 1;
 				string line = lineString.Trim();
 
 				if (line == "")
@@ -57,12 +58,12 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 					//Dialog
 					if (curConversation == null) {
 						Debug.LogError("No conversation for dialogue at line "+lineNumber);
-						return;
+						continue;
 					}
 					
 					if (substrings.Length != 4) {
 						Debug.LogError("Invalid number of parameters("+substrings.Length+") on line "+lineNumber);
-						return;
+						continue;
 					}
 					
 					SpeechPopup popup = new SpeechPopup();
@@ -85,8 +86,6 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 					outpopups[outpopups.Length - 1] = popup;
 					curConversation.dialogue = outpopups;
 				}
-			
-				lineNumber += 1;
 			}
 			if (curConversation != null) {
 				allConversations.Add(curConversation);

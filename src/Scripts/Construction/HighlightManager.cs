@@ -35,8 +35,9 @@ public class HighlightManager : MonoBehaviour
 	{
 		if (newState == state)
 			return;
+		HighlightState oldState = state;
 		state = newState;
-		new MessageHighlightStateChanged(state, newState);
+		new MessageHighlightStateChanged(oldState, newState);
 	}
 	
 	public void _HookAttached (MessageHookAttached msg)

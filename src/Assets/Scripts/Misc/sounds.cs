@@ -171,6 +171,7 @@ public class SoundPlayer : MonoBehaviour {
 		
 		// play it!
 		AudioClip clip = sound.GetClip();
+		if(clip==null) yield break;
 		sound.BeginPlay();
 		numberPlaying = numberPlaying+1;
 		

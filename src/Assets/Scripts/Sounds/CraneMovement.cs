@@ -25,7 +25,7 @@ public class CraneMovement : MonoBehaviour {
 		
 		float pitch = Mathf.SmoothStep(pitchMin, pitchMax, Mathf.Abs(crane.angularVelocity)/11);
 		float smoothPitch = Mathf.Lerp(oldPitch, pitch, Time.fixedDeltaTime / pitchSmoothing);
-		oldPitch = pitch;
+		oldPitch = smoothPitch;
 		
 		float volume = Mathf.Lerp(volumeMin, volumeMax, Mathf.Abs(crane.angularVelocity)/6);
 		

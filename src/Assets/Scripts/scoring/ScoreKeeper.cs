@@ -229,7 +229,7 @@ public class ScoreKeeper : MonoBehaviour {
 	public DataScoreEvent Bonus(string name, int points) {
 		if(bonusesLookup[name] == null) Debug.LogWarning("Scoring an unknown bonus: "+name);
 		DataScoreEvent e = ScoreEvent("bonus",name,points,Vector3.zero);
-		return null;
+		return e;
 	}
 	
 	public void Update() {

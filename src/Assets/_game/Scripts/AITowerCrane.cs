@@ -185,6 +185,7 @@ using System.Collections.Generic;
 		if(nearbyBuildable.Count > 0)
 		{
 			BuildingPiece bpTest = (BuildingPiece)(nearbyBuildable[Random.Range(0, nearbyBuildable.Count)]);
+			if(!bpTest) yield break; //Destroyed since the nearby scan
 			Pickupable pickupTest = (Pickupable)bpTest.GetComponent(typeof(Pickupable));
 		
 			yield return StartCoroutine( Pickup(pickupTest) );

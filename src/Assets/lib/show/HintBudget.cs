@@ -50,6 +50,7 @@ public class HintBudget : MonoBehaviour
 
 	public IEnumerator FadeOut()
 	{
+		if(isDone) yield break;
 		isDone = true;
 		while(fade > 0) {
 			fade -= Time.deltaTime;

@@ -5,7 +5,7 @@ public class BlurredNumberDisplay : MonoBehaviour {
 
 public string stringFormat;
 public int target;
-private int display;
+private float display;
 public float lerpSpeed;
 public float maxChangePerSecond;
 public float thresholdMediumBlur;
@@ -45,10 +45,10 @@ public void JumpTo( float value )
 public void FixedUpdate()
 {
 					int oldValue = (int) this.display;
-					float dist = this.target - Mathf.Lerp( this.display, this.target, this.lerpSpeed * Time.deltaTime );
-					float speed = this.maxChangePerSecond * Random.Range( 0.95f, 1.05f );
+					float dist = Mathf.Lerp( this.display, this.target, this.lerpSpeed * Time.deltaTime ) - this.display;
+					float speed = this.maxChangePerSecond * Time.deltaTime * Random.Range( 0.95f, 1.05f );
 					float change = Mathf.Clamp(dist, speed * ((1f) * -1), speed);
-					this.display = (int) (this.display + change);
+					this.display = this.display + change;
 					
 					// Snap if we're close enough
 					if ( Mathf.Abs(this.target - this.display) < 2f )

@@ -120,7 +120,7 @@ public class BuildCatcher : MonoBehaviour
 		
 		for (float t = 0.0f; t < 1; t += Time.deltaTime / time)
 		{
-			if (!isActive)
+			if (!isActive || !piece)
 			{
 				if (piece)
 				{
@@ -139,7 +139,7 @@ public class BuildCatcher : MonoBehaviour
 		
 		if (!piece)
 			Disable();
-		else
+		else if (isActive)
 		{
 			piece.transform.position = target.position;
 			piece.transform.rotation = target.rotation;

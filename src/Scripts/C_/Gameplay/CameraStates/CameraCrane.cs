@@ -79,8 +79,8 @@ public void Update()
 				Vector3 pointOfInterest = Director.use.interestPoint;
 				
 				// Don't let view dip below horizon
-				if ( pointOfInterest.z < this.transformC.position.z )
-					pointOfInterest.z = this.transformC.position.z;
+				if ( pointOfInterest.y < this.transformC.position.y )
+					pointOfInterest.y = this.transformC.position.y;
 				
 				var directionToInterestPoint = pointOfInterest - this.transformC.position;
 				directionToInterestPoint = Vector3.Slerp( this.startForward, directionToInterestPoint, Director.use.interestLevel );

@@ -36,7 +36,7 @@ public class FireworksShell : MonoBehaviour
 		GameObject flareEffectClone;
 		flareEffectClone = (GameObject)Instantiate(flareEffect, transform.position, transform.rotation);
 	
-		int trailFragmentQuantity = Random.Range(minTrailFragments, maxTrailFragments);
+		int trailFragmentQuantity = Random.Range(minTrailFragments, maxTrailFragments + 1);
 		for (int i = 0; i < trailFragmentQuantity; i++)
 		{
 			Rigidbody trailFragmentClone = (Rigidbody)Instantiate(trailFragment, transform.position, transform.rotation);
