@@ -33,35 +33,43 @@ public static class Program
 			string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
 			string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			GameObject go;
-			switch (command)
+			try
 			{
-				case "wait": Player.Wait(Number(words[0])); break;
-				case "frames": Player.Frames(int.Parse(words[0])); break;
-				case "mouse": Player.Mouse(Number(words[0]), Number(words[1])); break;
-				case "point":
-					if (!(go = Find(rest))) break;
-					Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-					Player.Mouse(p.x, p.y);
-					Player.output("mouse " + Math.Round(p.x) + " " + Math.Round(p.y));
-					break;
-				case "down": Player.Button(words.Length > 0 ? int.Parse(words[0]) : 0, true); break;
-				case "up": Player.Button(words.Length > 0 ? int.Parse(words[0]) : 0, false); break;
-				case "key": Player.Key(rest, true); Player.Frames(1); Player.Key(rest, false); break;
-				case "hold": Player.Key(rest, true); break;
-				case "release": Player.Key(rest, false); break;
-				case "click": Player.Click(rest); Player.Frames(1); break;
-				case "move":
-				case "push":
-					int n = words.Length;
-					if (n < 4 || !(go = Find(string.Join(" ", words, 0, n - 3)))) break;
-					Vector3 v = new Vector3(Number(words[n - 3]), Number(words[n - 2]), Number(words[n - 1]));
-					if (command == "move") go.transform.position = v;
-					else go.rigidbody.velocity = v;
-					break;
-				case "load": Player.Load(rest); break;
-				case "screen": foreach (string text in Player.screen) Player.output("  " + text.Replace("\n", "\\n")); break;
-				case "show": if (go = Find(rest)) Show(go); break;
-				default: Player.output("unknown command: " + command); break;
+				switch (command)
+				{
+					case "wait": Player.Wait(Number(words[0])); break;
+					case "frames": Player.Frames(int.Parse(words[0])); break;
+					case "mouse": Player.Mouse(Number(words[0]), Number(words[1])); break;
+					case "point":
+						if (!(go = Find(rest))) break;
+						Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+						Player.Mouse(p.x, p.y);
+						Player.output("mouse " + Math.Round(p.x) + " " + Math.Round(p.y));
+						break;
+					case "down": Player.Button(words.Length > 0 ? int.Parse(words[0]) : 0, true); break;
+					case "up": Player.Button(words.Length > 0 ? int.Parse(words[0]) : 0, false); break;
+					case "key": Player.Key(rest, true); Player.Frames(1); Player.Key(rest, false); break;
+					case "hold": Player.Key(rest, true); break;
+					case "release": Player.Key(rest, false); break;
+					case "click": Player.Click(rest); Player.Frames(1); break;
+					case "move":
+					case "push":
+						int n = words.Length;
+						if (n < 4 || !(go = Find(string.Join(" ", words, 0, n - 3)))) break;
+						Vector3 v = new Vector3(Number(words[n - 3]), Number(words[n - 2]), Number(words[n - 1]));
+						if (command == "move") go.transform.position = v;
+						else if (go.rigidbody) go.rigidbody.velocity = v;
+						else Player.output("no rigidbody on " + go.name);
+						break;
+					case "load": Player.Load(rest); break;
+					case "screen": foreach (string text in Player.screen) Player.output("  " + text.Replace("\n", "\\n")); break;
+					case "show": if (go = Find(rest)) Show(go); break;
+					default: Player.output("unknown command: " + command); break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
+			{
+				Player.output("bad command: " + line);
 			}
 		}
 	}
@@ -83,11 +91,11 @@ public static class Program
 	{
 		Transform t = go.transform;
 		Player.output(go.name + " at " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale + " layer " + go.layer);
-		foreach (Transform child in t.GetComponentsInChildren(typeof(Transform)))
+		foreach (Transform child in t.GetComponentsInChildren(typeof(Transform), true))
 		{
 			if (child.parent == t) Player.output("  child " + child.name + " at " + child.position);
 		}
-		foreach (Component c in t.GetComponentsInChildren(typeof(Component)))
+		foreach (Component c in t.GetComponentsInChildren(typeof(Component), true))
 		{
 			if (c.gameObject != go || c is Transform) continue;
 			Behaviour b = c as Behaviour;

@@ -110,15 +110,15 @@ namespace UnityEngine
 			return heard;
 		}
 
-		// the components of the type on this object and its active children
-		internal void Collect(Type type, List<Component> found)
+		// the components of the type on this object and its active children (or all of them)
+		internal void Collect(Type type, List<Component> found, bool includeInactive = false)
 		{
-			if (!activeSelf) return;
+			if (!activeSelf && !includeInactive) return;
 			foreach (Component c in components)
 			{
 				if (type.IsInstanceOfType(c)) found.Add(c);
 			}
-			foreach (Transform child in transform.children) child.gameObject.Collect(type, found);
+			foreach (Transform child in transform.children) child.gameObject.Collect(type, found, includeInactive);
 		}
 	}
 
@@ -204,10 +204,10 @@ namespace UnityEngine
 		}
 
 		// an array of that type (callers cast it with `as T[]`)
-		public Component[] GetComponentsInChildren(Type type)
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
 		{
 			List<Component> found = new List<Component>();
-			go.Collect(type, found);
+			go.Collect(type, found, includeInactive);
 			Array typed = Array.CreateInstance(type, found.Count);
 			for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
 			return (Component[])typed;
