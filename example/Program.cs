@@ -6,7 +6,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 
-// The host: builds the scenes, loads the first one and plays the commands read from the input (ENGINE.md, "The host").
+// The host: builds the scenes, loads the first one and plays the commands read from the input.
 public static class Program
 {
 	public static void Main(string[] args)

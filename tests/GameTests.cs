@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-16: the game scene played from the start; the rules of damage, floor sensors and supplies
+// The game scene played from the start; the rules of damage, floor sensors and supplies
 public class GameTests
 {
 	static readonly Vector3 Spot = new Vector3(0, 1.2f, -30);   // open ground out of both cranes' reach
@@ -91,7 +91,7 @@ public class GameTests
 		Player.Frames(1);
 	}
 
-	// --- the jobs ---
+	// --- the features ---
 
 	[Fact]
 	public void FirstGamePlaysIntro()

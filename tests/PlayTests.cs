@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 17-24: scab AI, score and budget, game end, records, conversations, cameras, highlights, sounds
+// Scab AI, score and budget, game end, records, conversations, cameras, highlights, sounds
 public class PlayTests
 {
 	// a later game of this version (no intro), as a second Start Game click gives
@@ -71,7 +71,7 @@ public class PlayTests
 		return EvvivanAchievements.instance.earned.Contains(id) ? 1 : 0;
 	}
 
-	// --- the jobs ---
+	// --- the features ---
 
 	[Fact]
 	public void ScabCraneStacksAPieceOnItsSite()

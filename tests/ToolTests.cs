@@ -4,7 +4,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Jobs 25-31: hints, sandbox, post-processing, spotlights, debug tools, joint helpers, level score log
+// Hints, sandbox, post-processing, spotlights, debug tools, joint helpers, level score log
 public class ToolTests
 {
 	// a first game: the intro runs until the crane-controls hint
@@ -43,7 +43,7 @@ public class ToolTests
 		return Player.log.FindAll(line => line.Contains(text)).Count;
 	}
 
-	// --- the jobs ---
+	// --- the features ---
 
 	[Fact]
 	public void HintPausesUntilOk()

@@ -170,7 +170,7 @@ namespace UnityEngine
 			}
 		}
 
-		// one frame, one fixed step of 0.02 s (ENGINE.md "Frame")
+		// one frame, one fixed step of 0.02 s
 		static void Frame()
 		{
 			frame++;
