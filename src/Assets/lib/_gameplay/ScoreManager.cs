@@ -5,7 +5,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 
 [AddComponentMenu("Gameplay/Score Manager")]
 [Serializable]
@@ -14,7 +13,7 @@ public class ScoreManager : MonoBehaviour
 	public float scoreUniversalMultiply = 1f;
 	public int money = 5000000;
 	public int endMoneyWarning = 250000;
-	public int costPerSecond = ((int)5000f);
+	public int costPerSecond = 5000;
 	public float craneCostLow = 300f;
 	public float craneCostHigh = 700f;
 	public BlurredNumberDisplay displayBudget;
@@ -281,7 +280,7 @@ public class ScoreManager : MonoBehaviour
 	public void _BackgroundDestroyed(MessageBackgroundDestroyed msg) {
 		if(msg.culprit == EnumSide.Union) {
 			backgroundBuildingsDestroyed++;
-			Spend(((Array)msg.backgroundBuilding.floors).Length*75000, "City Lawsuit", "{1} Collateral Damage");
+			Spend(msg.backgroundBuilding.floors.Length*75000, "City Lawsuit", "{1} Collateral Damage");
 		}
 	}
 

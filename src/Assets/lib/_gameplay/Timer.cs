@@ -2,7 +2,6 @@
 #pragma warning disable 0168
 
 using UnityEngine;
-using Boo.Lang;
 using System;
 
 [Serializable]

@@ -23,7 +23,7 @@ public CameraAction()
 public override void OnStart()
 {
 				this.transformC = this.transform;
-				this.actionCamPoints = (object)ActionCamPoint.FindObjectsOfType(typeof(ActionCamPoint)) as ActionCamPoint[];
+				this.actionCamPoints = FindObjectsOfType(typeof(ActionCamPoint)) as ActionCamPoint[];
 				Messenger.instance.Listen("cpuplayer",this);
 }
 
@@ -49,9 +49,9 @@ public override void UpdateCamera(Camera camera)
 
 public void _AIBeganThrow( MessageAIBeganThrow msg )
 {
-				this.currentPoint = this.actionCamPoints[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(actionCamPoints, UnityEngine.Random.Range( 0, this.actionCamPoints.Length ))];
+				this.currentPoint = this.actionCamPoints[UnityEngine.Random.Range( 0, this.actionCamPoints.Length )];
 				this.target = msg.ai.crane.hook.pickup.transformC;
-				((Component)(this.target)).gameObject.AddComponent(typeof(ActionCamTarget));
+				this.target.gameObject.AddComponent(typeof(ActionCamTarget));
 				this.eventStartTime = Time.time + 0.75f;
 				CameraManager.use.ActionCamReady();
 }
