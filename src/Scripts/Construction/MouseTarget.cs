@@ -32,11 +32,9 @@ public class MouseTarget : MonoBehaviour
 	
 	public void FixedUpdate ()
 	{
-		float oldHeight = triggerHeight;
-		
 		/* Set the triggers horizontal location */
 		Vector3 pos = trigger.transform.position;
-		pos.y = oldHeight;
+		pos.y = triggerHeight;
 		trigger.transform.position = pos;
 
 		Vector3 newOffset;
@@ -45,8 +43,7 @@ public class MouseTarget : MonoBehaviour
 		
 		/* Determine where which objects are behind the mouse */
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		RaycastHit[] hits = null;
-		hits = Physics.RaycastAll(ray);
+		RaycastHit[] hits = Physics.RaycastAll(ray);
 		if (hits.Length == 0) return;
 		RaycastHit bestHit = new RaycastHit();
 		for (int i = hits.Length; i > 0; i--) {

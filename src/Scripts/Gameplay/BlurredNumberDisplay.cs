@@ -26,7 +26,7 @@ public BlurredNumberDisplay()
 
 public void Awake()
 {
-    this.text = (GUIText) (object)GetComponent(typeof(GUIText));
+    this.text = (GUIText)GetComponent(typeof(GUIText));
 }
 
 public void Start()
@@ -47,38 +47,38 @@ public void FixedUpdate()
 					int oldValue = (int) this.display;
 					float dist = Mathf.Lerp( this.display, this.target, this.lerpSpeed * Time.deltaTime ) - this.display;
 					float speed = this.maxChangePerSecond * Time.deltaTime * Random.Range( 0.95f, 1.05f );
-					float change = Mathf.Clamp(dist, speed * ((1f) * -1), speed);
+					float change = Mathf.Clamp(dist, -speed, speed);
 					this.display = this.display + change;
 					
 					// Snap if we're close enough
 					if ( Mathf.Abs(this.target - this.display) < 2f )
 						this.display = this.target;
 					
-					var changePerSec = ( (float) this.display - (float) oldValue ) / Time.deltaTime;
+					var changePerSec = ( this.display - oldValue ) / Time.deltaTime;
 					var rawString = string.Format(this.stringFormat, this.display);
-					var tmpString = string.Empty;
-					var myCount = 0;
-					for ( var chIndex = (int) rawString.Length - 1; chIndex >= 0; chIndex += -1 )
+					var blurredString = string.Empty;
+					var digitIndex = 0;
+					for ( var chIndex = rawString.Length - 1; chIndex >= 0; chIndex-- )
 					{
-						if ( (rawString[chIndex] == ",".ToCharArray()[0]) || (rawString[chIndex] == "$".ToCharArray()[0]) )
-							tmpString = tmpString + rawString[chIndex];
+						if ( (rawString[chIndex] == ',') || (rawString[chIndex] == '$') )
+							blurredString = blurredString + rawString[chIndex];
 						else
 						{
-							float normalizedChangePerSecond = Mathf.Abs(changePerSec / Mathf.Pow(10f, myCount));
+							float normalizedChangePerSecond = Mathf.Abs(changePerSec / Mathf.Pow(10f, digitIndex));
 							if ( normalizedChangePerSecond > this.thresholdHeavyBlur)
-								tmpString = tmpString + System.Convert.ToChar(System.Convert.ToInt32(rawString[chIndex]) + 32);
+								blurredString = blurredString + System.Convert.ToChar(System.Convert.ToInt32(rawString[chIndex]) + 32);
 							else if ( normalizedChangePerSecond > this.thresholdMediumBlur)
-								tmpString = tmpString + System.Convert.ToChar(System.Convert.ToInt32(rawString[chIndex]) + 16);
+								blurredString = blurredString + System.Convert.ToChar(System.Convert.ToInt32(rawString[chIndex]) + 16);
 							else
-								tmpString = tmpString + rawString[chIndex];
+								blurredString = blurredString + rawString[chIndex];
 
-							myCount = myCount + 1;
+							digitIndex = digitIndex + 1;
 						}
 					}
 					
-					tmpString = Helpers.StringReverse(tmpString);
+					blurredString = Helpers.StringReverse(blurredString);
 
-					this.text.text = tmpString;
+					this.text.text = blurredString;
 }
 
 public void Main()

@@ -32,10 +32,8 @@ public void OnGUI()
     GUI.Label( new Rect(  0, 0, Screen.width, Screen.height ), string.Empty, "blackoutbutton" );
     GUI.color = Color.white;
 			
-    Color color;
-    float fade_ = fade;
-    color = GUI.color;
-    color.a = fade_;
+    Color color = GUI.color;
+    color.a = fade;
     GUI.color = color;
     GUILayout.BeginArea( rect, "Controlling the Crane", "window");
     GUILayout.Label( "The crane automatically follows the mouse.");
@@ -78,7 +76,7 @@ public System.Collections.IEnumerator FadeOut()
 				}
 				fade = 0.0f;
 				Time.timeScale = 1.0f;
-				UnityEngine.Object.Destroy(((Component)(this)).gameObject);
+				UnityEngine.Object.Destroy(gameObject);
                 yield break;
 }
 

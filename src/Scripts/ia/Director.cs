@@ -58,9 +58,9 @@ public class Director : MonoBehaviour
 			targetPoint = crane.hook.transformC.position;
 			targetLevel = 0.4f;
 			if (lastPickup && !Mathf.Approximately(pickupInterest, 0)) {
-				Vector3 pickupPoint = crane.hook.transformC.position * (1 - pickupInterest);
+				Vector3 hookPoint = crane.hook.transformC.position * (1 - pickupInterest);
 				Vector3 lastPickPoint = lastPickup.transformC.position * pickupInterest;
-				targetPoint = pickupPoint + lastPickPoint;
+				targetPoint = hookPoint + lastPickPoint;
 				targetLevel = Mathf.Clamp(pickupInterest*2, 0.4f, 0.8f);
 			}
 		}

@@ -13,7 +13,7 @@ public ActionCamTarget()
 public void Start()
 {
 				this.startTime = Time.time;
-				ActionCamTarget.Destroy(this, CameraManager.use.actionCamTime);
+				Destroy(this, CameraManager.use.actionCamTime);
 }
 
 public void OnCollisionEnter()
@@ -21,7 +21,7 @@ public void OnCollisionEnter()
 					if ( Time.time - this.startTime < 2f )
 						return;
 					CameraManager.use.ActionCamTargetImpact();
-					ActionCamTarget.Destroy(this);
+					Destroy(this);
 }
 
 public void Main()

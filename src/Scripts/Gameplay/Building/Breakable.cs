@@ -37,8 +37,7 @@ public class Breakable : MonoBehaviour
 		
 		destroyed = true;
 		
-		Transform t;
-		t = (Transform) Instantiate(destroyedPrefab, transform.position, transform.rotation);
+		Transform t = (Transform) Instantiate(destroyedPrefab, transform.position, transform.rotation);
 
 		Vector3 exp;
 		if (renderer == null)
@@ -136,13 +135,13 @@ public class Breakable : MonoBehaviour
 		health -= damage;
 		
 		if (bp)
-			new MessageFloorDamaged(bp, (Collider) col.collider, damage);
+			new MessageFloorDamaged(bp, col.collider, damage);
 		
 		if (health <= 0)
 		{
 			// Raise event only once
 			if (bp && !destroyed)
-				new MessageFloorDestroyed(bp, (Collider) col.collider, damage);
+				new MessageFloorDestroyed(bp, col.collider, damage);
 			BreakApart();
 		}
 		else

@@ -60,7 +60,7 @@ public void Update()
 				else {
 					if ( this.zoomTarget.rigidbodyC.velocity.magnitude < this.minTargetVelocity )
 						StartCoroutine(EndZoom());
-					this.pointOfInterestLookAtTransform.LookAt(((Component)(this.zoomTarget)).transform);
+					this.pointOfInterestLookAtTransform.LookAt(this.zoomTarget.transform);
 				}
 }
 

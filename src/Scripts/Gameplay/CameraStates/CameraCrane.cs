@@ -35,9 +35,9 @@ public CameraCrane()
 
 public override void OnStart()
 {
-				this.startLocalPosition = ((Component)(this)).transform.position;
-				this.startForward = ((Component)(this)).transform.forward;
-				this.startFOV = ((Component)(this)).camera.fieldOfView;
+				this.startLocalPosition = this.transform.position;
+				this.startForward = this.transform.forward;
+				this.startFOV = this.camera.fieldOfView;
 				this.transformC = this.transform;
 				Messenger.instance.Listen("building",this);
 }
@@ -47,7 +47,7 @@ public override void UpdateCamera(Camera camera)
 				Transform cameraTransform = camera.transform;
 				cameraTransform.position = Vector3.Lerp( cameraTransform.position, this.transformC.position, CameraManager.use.cameraLerpSpeed * Time.deltaTime );
 				cameraTransform.rotation = Quaternion.Slerp( cameraTransform.rotation, this.transformC.rotation, CameraManager.use.cameraLerpSpeed * Time.deltaTime );
-				camera.fieldOfView = Mathf.Lerp( camera.fieldOfView, ((Component)(this)).camera.fieldOfView, CameraManager.use.cameraLerpSpeed * Time.deltaTime );
+				camera.fieldOfView = Mathf.Lerp( camera.fieldOfView, this.camera.fieldOfView, CameraManager.use.cameraLerpSpeed * Time.deltaTime );
 }
 
 public void Update()
@@ -61,8 +61,7 @@ public void Update()
 				var distanceToCamera = Vector3.Distance(CameraManager.use.transform.position, this.transformC.position);
 				
 				var alpha = ( Mathfx.Sinerp( Helpers.PercentInRange( distanceToCamera, 3f, 1f ) ) ) * this.windshieldAlpha;
-				Color color;
-				color = this.windshieldRenderer.material.color;
+				Color color = this.windshieldRenderer.material.color;
 				color.a = alpha;
 				this.windshieldRenderer.material.color = color;
 				

@@ -36,7 +36,7 @@ public override void OnAwake()
 {
 				if ( CameraManager.use ) {
 					Debug.LogError("Instance already exists", this);
-					((Behaviour)(this)).enabled = false;
+					this.enabled = false;
 				} else
 					CameraManager.use = this;
 }

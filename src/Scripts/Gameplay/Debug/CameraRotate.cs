@@ -21,14 +21,14 @@ public void Update()
 {
 				targetSpeed = 0.0f;
 				if ( Input.GetKey("a") )
-					targetSpeed = speed * ((1f) * -1);
+					targetSpeed = -speed;
 				if ( Input.GetKey("d") )
 					targetSpeed = speed;
 				if ( Input.GetKey("a") && Input.GetKey("d") )
 					targetSpeed = 0.0f;
 	
 				currentSpeed = Mathf.Lerp( currentSpeed, targetSpeed, acceleration * Time.deltaTime );
-				((Component)(this)).transform.RotateAround( rotateAround.position, Vector3.up, currentSpeed * Time.deltaTime );
+				this.transform.RotateAround( rotateAround.position, Vector3.up, currentSpeed * Time.deltaTime );
 }
 
 public void Main()
