@@ -147,9 +147,8 @@ public class CraneHook : MonoBehaviour {
 		stabilizerDrive.positionSpring = strength;
 		stabilizer.slerpDrive = stabilizerDrive;
 
-		float newPositionDamper = strength * 0.25f;
 		JointDrive drive = stabilizer.slerpDrive;
-		drive.positionDamper = newPositionDamper;
+		drive.positionDamper = strength * 0.25f;
 		stabilizer.slerpDrive = drive;
 	}
 
@@ -158,10 +157,10 @@ public class CraneHook : MonoBehaviour {
 		spring.dampening = strength * 0.30f;
 	}
 
-	IEnumerator AttachJoint (Pickupable point) {
+	IEnumerator AttachJoint (Pickupable pickup) {
 		// this function exists so the pickup doesn't upend itself because of the contact with the hook
 
-		joint = (FixedJoint) point.gameObject.AddComponent(typeof(FixedJoint));
+		joint = (FixedJoint) pickup.gameObject.AddComponent(typeof(FixedJoint));
 		joint.connectedBody = rigidbodyC;
 		
 		yield return new WaitForSeconds(1.5f);

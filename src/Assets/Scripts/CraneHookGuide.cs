@@ -43,9 +43,8 @@ public class CraneHookGuide : MonoBehaviour {
 		Gizmos.color = Color.blue;
 		Gizmos.DrawWireSphere(transform.position, 0.5f);
 
-		float alpha = 0.2f;
 		Color testingColor = Gizmos.color;
-		testingColor.a = alpha;
+		testingColor.a = 0.2f;
 		Gizmos.color = testingColor;
 		
 		Gizmos.DrawLine(transform.position, crane.pulley.position);

@@ -23,9 +23,8 @@ public class SceneLogos : MonoBehaviour {
 		while (partnerAlpha > 0f) {
 			partnerAlpha -= Time.deltaTime * 0.8f;
 			
-			float currentAlpha = partnerAlpha;
 			Color partnerColor = logoPartner.color;
-			partnerColor.a = currentAlpha;
+			partnerColor.a = partnerAlpha;
 			logoPartner.color = partnerColor;
 			
 			yield return null;
@@ -40,9 +39,8 @@ public class SceneLogos : MonoBehaviour {
 			while (evnerixAlpha > 0f) {
 				evnerixAlpha -= Time.deltaTime * 0.8f;
 				
-				float currentAlpha = evnerixAlpha;
 				Color evnerixColor = logoEvnerix.color;
-				evnerixColor.a = currentAlpha;
+				evnerixColor.a = evnerixAlpha;
 				logoEvnerix.color = evnerixColor;
 				
 				yield return null;

@@ -92,7 +92,7 @@ public class ScoreKeeper : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sta	rts a new game, which means resetting
+	/// Starts a new game, which means resetting
 	/// the game and level scores.
 	/// </summary>
 	public void NewGame() {
@@ -228,8 +228,7 @@ public class ScoreKeeper : MonoBehaviour {
 	
 	public DataScoreEvent Bonus(string name, int points) {
 		if(bonusesLookup[name] == null) Debug.LogWarning("Scoring an unknown bonus: "+name);
-		DataScoreEvent e = ScoreEvent("bonus",name,points,Vector3.zero);
-		return e;
+		return ScoreEvent("bonus",name,points,Vector3.zero);
 	}
 	
 	public void Update() {
