@@ -10,7 +10,7 @@ public class Pickupable :MonoBehaviour {
 	public float dragAttached =0.7f;//physics drag when it's attached to a hook
 	public float angularDragAttached =1.3f;
 	public float pickupCooldown=1.0f;//seconds between being picked up
-	private float pickupTimer=1.0f*-1;
+	private float pickupTimer=-1.0f;
 	public bool canBePickedUp=true;//whether the object can be picked up
 	public bool aiWillThrow =false;//if an ai turret customer decides to throw the crate and forget about it
 	public string type;//crates types are:default,sticky,sting,steel

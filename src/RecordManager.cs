@@ -96,8 +96,8 @@ public class RecordManager : MonoBehaviour
 		//scab attacks
 		if(msg.property.owner == EnumSide.Scab)
 		{
-			Pickupable o = msg.damagedByObject.GetComponent<Pickupable>();
-			if(o && o.type == "barrel")
+			Pickupable damagedBy = msg.damagedByObject.GetComponent<Pickupable>();
+			if(damagedBy && damagedBy.type == "barrel")
 				EvvivanAchievements.instance.StartCoroutine_Auto(EvvivanAchievements.instance.Did(151));
 		}
 
@@ -109,22 +109,22 @@ public class RecordManager : MonoBehaviour
 			DataRecord r = keeper.AddTo("Scab Pieces Destroyed");
 			if(r.GetGlobal() > 100)
 				EvvivanAchievements.instance.StartCoroutine_Auto(EvvivanAchievements.instance.Did(169));
-			Pickupable o = msg.floor.GetComponent<Pickupable>();
-			if(o && o.hook)
+			Pickupable floorPickup = msg.floor.GetComponent<Pickupable>();
+			if(floorPickup && floorPickup.hook)
 			{
 				EvvivanAchievements.instance.StartCoroutine_Auto(EvvivanAchievements.instance.Did(156));
 			}
-			Pickupable o2 = msg.damagedByObject.GetComponent<Pickupable>();
-			if(o2 && o2.type == "truck" && o2.property.owner == EnumSide.Scab)
+			Pickupable damagedBy = msg.damagedByObject.GetComponent<Pickupable>();
+			if(damagedBy && damagedBy.type == "truck" && damagedBy.property.owner == EnumSide.Scab)
 			{
 				EvvivanAchievements.instance.StartCoroutine_Auto(EvvivanAchievements.instance.Did(170));
 			}
 			
-			BuildingPiece o3 = msg.damagedByObject.GetComponent<BuildingPiece>();
-			if(o3)
+			BuildingPiece damagedByPiece = msg.damagedByObject.GetComponent<BuildingPiece>();
+			if(damagedByPiece)
 			{
-				Breakable o4 = o3.GetComponent<Breakable>();
-				if(o4 && o4.health < 50)
+				Breakable damagedByBreakable = damagedByPiece.GetComponent<Breakable>();
+				if(damagedByBreakable && damagedByBreakable.health < 50)
 					EvvivanAchievements.instance.StartCoroutine_Auto(EvvivanAchievements.instance.Did(161));
 			}
 			
@@ -161,8 +161,8 @@ public class RecordManager : MonoBehaviour
 				EvvivanAchievements.instance.StartCoroutine_Auto(EvvivanAchievements.instance.Did(163));
 		}
 		
-		DataRecord r2 = keeper.AddTo("Items Thrown");
-		if(r2.GetLevel() >= 25)
+		DataRecord itemsThrown = keeper.AddTo("Items Thrown");
+		if(itemsThrown.GetLevel() >= 25)
 				EvvivanAchievements.instance.StartCoroutine_Auto(EvvivanAchievements.instance.Did(150));
 	}
 	//random city buildings

@@ -33,9 +33,7 @@ public class SensorBuildingPiece : MonoBehaviour {
 	
 	//determines this piece's current state
 	public void DetermineState(){
-		ArrayList others = null;
-		
-		others = tracker.GetObjects(Layers.DestroyedBuildingParts);
+		ArrayList others = tracker.GetObjects(Layers.DestroyedBuildingParts);
 		if(others.Count > 0){ SetState(StateFloor.Blocked); return; }
 		
 		others = tracker.GetObjects(Layers.BuildingParts);

@@ -29,10 +29,8 @@ public class SiteHandler :MonoBehaviour {
 		
 		//count buildings so we can show damage
 		int totalBuildings = 0;
-		Foundation f;
 		
-		foreach(Foundation e in foundations){
-			f = e;
+		foreach(Foundation f in foundations){
 			if(f.building)totalBuildings++;
 		}
 		return totalBuildings;
@@ -41,9 +39,7 @@ public class SiteHandler :MonoBehaviour {
 	public int CountBuildings(bool isFinished){
 		int totalBuildings = 0;
 		
-		Foundation f;
-		foreach(Foundation e in foundations){
-			f = e;
+		foreach(Foundation f in foundations){
 			if(f.building && f.building.isFinished == isFinished)totalBuildings++;
 		}
 		return totalBuildings;
@@ -52,11 +48,8 @@ public class SiteHandler :MonoBehaviour {
 	public int CountFloors(){
 		int totalFloors = 0;
 		
-		Foundation f;
-		foreach(Foundation e in foundations){
+		foreach(Foundation f in foundations){
 		
-			f = e;
-			
 			if(f.building)totalFloors+= f.building.floors.Count;
 		}
 		return totalFloors;
@@ -64,9 +57,7 @@ public class SiteHandler :MonoBehaviour {
 	
 	public int CountFloors(bool isFinished){
 		int totalFloors = 0;
-		Foundation f;
-		foreach(Foundation e in foundations){
-			f = e;
+		foreach(Foundation f in foundations){
 			if(f.building && f.building.isFinished == isFinished){
 			 	totalFloors+= f.building.floors.Count;
 			}
@@ -91,9 +82,7 @@ public class SiteHandler :MonoBehaviour {
 		int tall = 0;
 		Building tallest = null;
 		
-		Foundation f;
-		foreach(Foundation g in foundations){
-			f = g;
+		foreach(Foundation f in foundations){
 			if(f.building && f.building.floors.Count > tall){
 				tall = f.building.floors.Count;
 				tallest = f.building;
@@ -107,9 +96,7 @@ public class SiteHandler :MonoBehaviour {
 		int tall = 0;
 		Building tallest = null;
 		
-		Foundation f;
-		foreach(Foundation g in foundations){
-			f = g;
+		foreach(Foundation f in foundations){
 			if(f.building && f.building.isFinished == isFinished && f.building.floors.Count > tall){
 				tall = f.building.floors.Count;
 				tallest = f.building;

@@ -12,7 +12,7 @@ public class SupplySpawner :MonoBehaviour {
 	public float chanceIncreasePerFloor =0.08f;
 	private float chanceOfFinishedSpawn = 0.0f;
 	private BuildingPiece spawnedPiece;
-	private float lastSpawnTime =1000* -1;
+	private float lastSpawnTime =-1000;
 	[HideInInspector]
 	public bool isBlocked =false;
 	

@@ -29,10 +29,10 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 		
 		if (conversationFile) {
 			Conversation curConversation = null;
-			string[] conversations = conversationFile.text.Split("\n"[0]);
+			string[] lines = conversationFile.text.Split('\n');
 			int lineNumber = 0;
 			
-			foreach (string lineString in conversations) {
+			foreach (string lineString in lines) {
 				lineNumber += 1;
 				string line = lineString.Trim();
 
@@ -44,7 +44,7 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 					continue;
 				}
 
-				string[] substrings = line.Split("\t"[0]);
+				string[] substrings = line.Split('\t');
 				if (substrings.Length == 1) {
 					//Conversation name line
 					//Create conversation
@@ -69,7 +69,7 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 					SpeechPopup popup = new SpeechPopup();
 					popup.portrait = substrings[0];
 					popup.display = substrings[1];
-					popup.display = popup.display.Replace("@"[0], "\n"[0]);
+					popup.display = popup.display.Replace('@', '\n');
 					popup.emotion = substrings[2];
 					
 					
@@ -96,8 +96,7 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 			if (!conversationsLookup.ContainsKey(c.name))
 				conversationsLookup[c.name] = new ArrayList();
 			
-			ArrayList l = (ArrayList) conversationsLookup[c.name];
-			l.Add(c);
+			((ArrayList) conversationsLookup[c.name]).Add(c);
 		}
 		
 	}
@@ -143,8 +142,7 @@ public class CraneWarsSpeechEventManager : MonoBehaviour {
 			return null;
 		}
 
-		Conversation e = (Conversation) options[Random.Range(0, options.Count)];
-		return e;
+		return (Conversation) options[Random.Range(0, options.Count)];
 	}
 	
 	private void SendNextSpeechPopup() {

@@ -14,7 +14,7 @@ public class FireworksLauncher : MonoBehaviour
 		for (int i = 0; i < fireworksShellQuantity; i++)
 		{
 			Rigidbody fireworksShellClone = (Rigidbody)Instantiate(fireworksShell, transform.position, transform.rotation);
-			Vector3 force = new Vector3(Random.Range(0.3f * -1, 0.3f), Random.Range(0.5f, 1.0f), Random.Range(0.3f * -1, 0.3f)).normalized; 
+			Vector3 force = new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(0.5f, 1.0f), Random.Range(-0.3f, 0.3f)).normalized; 
 			fireworksShellClone.rigidbody.AddForce(force * Random.Range(minLaunchForce, maxLaunchForce));
 		}
 	}

@@ -31,16 +31,14 @@ public class FireworksShell : MonoBehaviour
 	public IEnumerator Explode()
 	{
 		yield return new WaitForSeconds(Random.Range(minExplosionTime, maxExplosionTime));
-		GameObject ballEffectClone;
-		ballEffectClone = (GameObject)Instantiate(ballEffect, transform.position, transform.rotation);	
-		GameObject flareEffectClone;
-		flareEffectClone = (GameObject)Instantiate(flareEffect, transform.position, transform.rotation);
+		GameObject ballEffectClone = (GameObject)Instantiate(ballEffect, transform.position, transform.rotation);	
+		GameObject flareEffectClone = (GameObject)Instantiate(flareEffect, transform.position, transform.rotation);
 	
 		int trailFragmentQuantity = Random.Range(minTrailFragments, maxTrailFragments + 1);
 		for (int i = 0; i < trailFragmentQuantity; i++)
 		{
 			Rigidbody trailFragmentClone = (Rigidbody)Instantiate(trailFragment, transform.position, transform.rotation);
-			Vector3 force = new Vector3(Random.Range(1.0f * -1, 1.0f), Random.Range(1.0f * -1, 1.0f), Random.Range(1.0f * -1, 1.0f)); 
+			Vector3 force = new Vector3(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)); 
 			trailFragmentClone.rigidbody.AddForce(force * Random.Range(minTrailFragmentForce, maxTrailFragmentForce));
 		}
 	}
